@@ -393,7 +393,7 @@ namespace Aoob2 {
 			G.game.GraphicsDevice.BlendState = BlendState.Opaque;
 
 			// draw images that are not affected by the shadow map here
-			string neon = WorldRules.NeonEffect;
+			bool neon = WorldRules.NeonEffect;
 			DrawHud (elapsedTime);
 
 			// TransitionAlpha runs from 0 to 255, so 255 - TransitionAlpha grows as the screen

@@ -24,7 +24,7 @@ namespace Aoob2
             : base(owner)
         {
             iconRectangle = new Rectangle(128, 0, 64, 64);
-            weaponIndex = (int)G.weaponChoices.pistol;
+            weaponIndex = 0;
             weaponStance = G.WeaponStance.handGun;
             damageAmount = 2000;
             weaponName = "Pistol";

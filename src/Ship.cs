@@ -88,15 +88,15 @@ namespace Aoob2
         public int GetStance()
         {
             if (drivingVehicle)
-                return (int)G.weaponStanceEnum.car;
+                return (int)G.WeaponStance.driving;
             else
             {
                 // on foot
                 if (playerObject.carrying)
-                    return (int)(G.weaponStanceEnum.twoHandedCarrying);
+                    return (int)(G.WeaponStance.carrying);
                 // This guard keeps weapons[selectedWeapon] from being read when the list is empty.
                 if (weapons.Count == 0)
-                    return (int)G.weaponStanceEnum.onehanded;
+                    return (int)G.WeaponStance.handGun;
 
                 return (int)(weapons[selectedWeapon].weaponStance);
             }
@@ -1237,7 +1237,7 @@ namespace Aoob2
 
                         break;
 
-                    case (int)G.weaponStanceEnum.car:
+                    case (int)G.WeaponStance.driving:
                         #region driving a car
 
                         // A fresh left-shoulder press switches between tank-style steering and
@@ -1302,7 +1302,7 @@ namespace Aoob2
                         break;
                         #endregion
 
-                    case (int)G.weaponStanceEnum.bicycle:
+                    case (int)G.WeaponStance.onBike:
 
                         #region horizontal movement
                         // The bike turns toward the left stick at up to 6 rad/s. A centered stick
@@ -1849,7 +1849,7 @@ namespace Aoob2
 
                         #region driving a car
 
-                        case (int)G.weaponStanceEnum.car:
+                        case (int)G.WeaponStance.driving:
 
                             if (currentGamePadState.Buttons.LeftShoulder == ButtonState.Pressed)
                                 if (lastGamePadState.Buttons.LeftShoulder == ButtonState.Released)
@@ -1905,7 +1905,7 @@ namespace Aoob2
 
                         #region driving a bicycle
 
-                        case (int)G.weaponStanceEnum.bicycle:
+                        case (int)G.WeaponStance.onBike:
                             Vector2 steerStick = Vector2.Normalize(leftStick);
                             double steerTheta = Math.Acos(Vector2.Dot(steerStick, heading));
                             float steerSign = Vector2.Dot(steerStick, headingPerp) > 0.0f ? 1.0f : -1.0f;
@@ -2060,7 +2060,7 @@ namespace Aoob2
                     break;
 
                 // riding a bicycle
-                case (int)G.weaponStanceEnum.bicycle:
+                case (int)G.WeaponStance.onBike:
                     // On the bike, pitch is reset and only forward and back thrust applies.
                     // Steering takes the sum of both sticks' X.
                     pitch = 0.0f;

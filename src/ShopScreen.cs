@@ -436,8 +436,8 @@ namespace Aoob2
             ScreenManager.SpriteBatch.Begin();
             ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, message, textPosition, color);
             // Draw the background rectangle.
-            ScreenManager.DrawRectangle(textRect, new Color(128, 128, 128, (byte)(192 * TransitionAlpha / (byte)255)));
-            ScreenManager.DrawRectangle(textRectOne, new Color(0, 0, 0, (byte)(232 * TransitionAlpha / (byte)255)));
+            ScreenManager.DrawRectangle(textRect, new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
+            ScreenManager.DrawRectangle(textRectOne, new Color(0, 0, 0, (int)(232 * TransitionAlpha / (byte)255)));
 
             for (int i = 0; i < G.world.ships.Length; i++)
             {
@@ -452,12 +452,12 @@ namespace Aoob2
                     // Draw that text shows whatever was drawn last.
                     message = "Press A on\n\rgame screen\n\rto join.";
                     textSizeNew = scale * smallFont.MeasureString(message);
-                    ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (byte)(192 * TransitionAlpha / (byte)255)));
+                    ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
                     ScreenManager.SpriteBatch.DrawString(smallFont, message, center - textSizeNew / 2, Color.White, 0, Vector2.Zero, scale, SpriteEffects.None, 0f);
                 }
                 else
                 {
-                    ScreenManager.DrawRectangle(textFrameTwo[i], new Color(128, 128, 128, (byte)(192 * TransitionAlpha / (byte)255)));
+                    ScreenManager.DrawRectangle(textFrameTwo[i], new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
                     ScreenManager.SpriteBatch.Draw(shopWindow, textFrameTwo[i], Color.White);
 
                     //First shop.
@@ -491,14 +491,14 @@ namespace Aoob2
                         case 1:
                             message = "Sure?";
                             textSizeNew = scale * smallFont.MeasureString(message);
-                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (byte)(192 * TransitionAlpha / (byte)255)));
+                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
                             ScreenManager.SpriteBatch.DrawString(smallFont, message, center - textSizeNew / 2, Color.White, 0, Vector2.Zero, scale, SpriteEffects.None, 0f);
 
                             break;
                         case 2:
                             message = "Purchased";
                             textSizeNew = scale * smallFont.MeasureString(message);
-                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (byte)(192 * TransitionAlpha / (byte)255)));
+                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
                             ScreenManager.SpriteBatch.DrawString(smallFont, message, center - textSizeNew / 2, Color.White, 0, Vector2.Zero, scale, SpriteEffects.None, 0f);
                             // The cue is played from Draw, so it repeats on every drawn frame
                             // while the state lasts, not only once per purchase.
@@ -507,35 +507,35 @@ namespace Aoob2
                         case 3:
                             message = "Not enough\ncash";
                             textSizeNew = scale * smallFont.MeasureString(message);
-                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (byte)(192 * TransitionAlpha / (byte)255)));
+                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
                             ScreenManager.SpriteBatch.DrawString(smallFont, message, center - textSizeNew / 2, Color.Red, 0, Vector2.Zero, scale, SpriteEffects.None, 0f);
                             G.world.AudioManager.PlayCue("UIerror2");
                             break;
                         case 4:
                             message = "Already in\ninventory";
                             textSizeNew = scale * smallFont.MeasureString(message);
-                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (byte)(192 * TransitionAlpha / (byte)255)));
+                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
                             ScreenManager.SpriteBatch.DrawString(smallFont, message, center - textSizeNew / 2, Color.White, 0, Vector2.Zero, scale, SpriteEffects.None, 0f);
                             G.world.AudioManager.PlayCue("UIerror2");
                             break;
                         case 5:
                             message = "You're already\nhealthy";
                             textSizeNew = scale * smallFont.MeasureString(message);
-                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (byte)(192 * TransitionAlpha / (byte)255)));
+                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
                             ScreenManager.SpriteBatch.DrawString(smallFont, message, center - textSizeNew / 2, Color.White, 0, Vector2.Zero, scale, SpriteEffects.None, 0f);
                             G.world.AudioManager.PlayCue("UIerror2");
                             break;
                         case 6:
                             message = "Not available\n in demo";
                             textSizeNew = scale * smallFont.MeasureString(message);
-                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (byte)(192 * TransitionAlpha / (byte)255)));
+                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
                             ScreenManager.SpriteBatch.DrawString(smallFont, message, center - textSizeNew / 2, Color.Red, 0, Vector2.Zero, scale, SpriteEffects.None, 0f);
                             G.world.AudioManager.PlayCue("UIerror2");
                             break;
                         case 7:
                             message = "Sold out";
                             textSizeNew = scale * smallFont.MeasureString(message);
-                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (byte)(192 * TransitionAlpha / (byte)255)));
+                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
                             ScreenManager.SpriteBatch.DrawString(smallFont, message, center - textSizeNew / 2, Color.Red, 0, Vector2.Zero, scale, SpriteEffects.None, 0f);
                             G.world.AudioManager.PlayCue("UIerror2");
                             break;
@@ -547,7 +547,7 @@ namespace Aoob2
                     {
                         message = "Waiting on\nothers";
                         textSizeNew = scale * (smallFont.MeasureString(message));
-                        ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (byte)(192 * TransitionAlpha / (byte)255)));
+                        ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
                         ScreenManager.SpriteBatch.DrawString(smallFont, "Waiting on\nothers", center - textSizeNew / 2, Color.White, 0, Vector2.Zero, scale, SpriteEffects.None, 0f);
                     }
                     message = "$" + G.world.ships[i].PlayerScore.ToString();

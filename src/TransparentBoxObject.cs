@@ -32,7 +32,7 @@ namespace Aoob2
         /// <param name="gameTime">Provides a snapshot of timing values.</param>
         public override void Update(GameTime gameTime)
         {
-            if (Round.gameMode == Round.GameMode.AttackMode)
+            if (Round.gameMode == Round.GameMode.combat)
             {
                 // Disabling the body takes it out of physics; removing the component stops further
                 // updates and drawing.

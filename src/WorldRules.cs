@@ -2,7 +2,6 @@ using JigLibX.Collision;
 
 namespace Aoob2
 {
-    public enum WallStyle { One, Two, Three }
     /// <summary>
     /// Global settings held as plain mutable statics. A change is seen by every reader at once.
     /// </summary>

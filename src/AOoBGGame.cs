@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
@@ -11,9 +12,11 @@ namespace Aoob2
     /// <summary>
     /// This is the main type for your game
     /// </summary>
-    public class Game1 : Microsoft.Xna.Framework.Game
+    public class AOoBGGame : Microsoft.Xna.Framework.Game
     {
         GraphicsDeviceManager graphics;
+        ScreenManager screenManager;
+        public AudioManager audioManager;
         /// <summary>
         /// Created in LoadContent, because GraphicsDevice does not exist yet when the constructor
         /// runs.
@@ -24,12 +27,18 @@ namespace Aoob2
         /// Creates the GraphicsDeviceManager. The graphics device itself is not available yet
         /// inside this constructor.
         /// </summary>
-        public Game1()
+        public AOoBGGame()
         {
+            G.game = this;
             graphics = new GraphicsDeviceManager(this);
+            graphics.PreferredBackBufferWidth = 1280;
+            graphics.PreferredBackBufferHeight = 720;
             // Asset names passed to Content.Load, such as "Textures/blank", are resolved relative
             // to this folder.
             Content.RootDirectory = "Content";
+
+            screenManager = new ScreenManager(this);
+            Components.Add(screenManager);
         }
 
         /// <summary>
@@ -40,6 +49,9 @@ namespace Aoob2
         /// </summary>
         protected override void Initialize()
         {
+            // With no real pad for player one, a virtual one played from the keyboard stands in.
+            VirtualGamePad.AddIfNoPad(this);
+
             // In XNA, base.Initialize initializes the registered components and then calls
             // LoadContent.
             base.Initialize();
@@ -53,6 +65,19 @@ namespace Aoob2
         {
             // Create a new SpriteBatch, which can be used to draw textures.
             spriteBatch = new SpriteBatch(GraphicsDevice);
+
+            G.device = GraphicsDevice;
+            G.modelTextures = new Dictionary<int, Texture2D>();
+            G.LoadModels(Content);
+            G.InitializeMaterial();
+            G.light.direction = Vector3.Normalize(new Vector3(-1, -2, -1));
+            G.light.color = Vector4.One;
+            G.shadowMap = new ShadowMap(GraphicsDevice, Content);
+
+            audioManager = new AudioManager(this);
+            Services.AddService(typeof(AudioManager), audioManager);
+
+            screenManager.AddScreen(new MainMenuScreen());
         }
 
         /// <summary>
@@ -70,10 +95,6 @@ namespace Aoob2
         /// <param name="gameTime">Provides a snapshot of timing values.</param>
         protected override void Update(GameTime gameTime)
         {
-            // Allows the game to exit
-            if (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed)
-                this.Exit();
-
             // base.Update calls Update on every component in Components.
             base.Update(gameTime);
         }
@@ -88,6 +109,12 @@ namespace Aoob2
 
             // base.Draw draws the drawable components, so the Clear has to come before it.
             base.Draw(gameTime);
+        }
+
+        static void Main()
+        {
+            using (AOoBGGame game = new AOoBGGame())
+                game.Run();
         }
     }
 }
