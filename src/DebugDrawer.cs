@@ -70,10 +70,9 @@ namespace Aoob2
             {
                 pass.Apply(); 
                
-                // A line list pairs vertices, so Count-1 asks for more lines than there are vertex
-                // pairs whenever more than two vertices are queued.
+                // The shapes are joined into one strip, so Count-1 lines.
                 GraphicsDevice.DrawUserPrimitives( 
-                    PrimitiveType.LineList, 
+                    PrimitiveType.LineStrip, 
                     vertexData.ToArray(), 
                     0, 
                     vertexData.Count-1);
