@@ -40,8 +40,10 @@ namespace Aoob2.Tests
 
             public override void Update(GameTime gameTime)
             {
+                // Only what was queued before this frame: what a test queues while these run
+                // belongs to the next frame.
                 Action action;
-                while (Actions.TryDequeue(out action))
+                for (int count = Actions.Count; count > 0 && Actions.TryDequeue(out action); count--)
                     action();
             }
         }
