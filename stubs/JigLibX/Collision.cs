@@ -237,10 +237,12 @@ namespace JigLibX.Collision
             return a == b || (a.Fixed && b.Fixed) || (a.Owner != null && a.Owner == b.Owner);
         }
 
-        // The contacts between two skins, or null. Skin0 is never fixed unless both are.
+        // The contacts between two skins, or null. Skin0 is never fixed unless both are; of two
+        // moving bodies the newer is Skin0, so a projectile or pickup finds what it touches, which
+        // was made before it, as Skin1.
         internal static CollisionInfo Collide(CollisionSkin a, CollisionSkin b)
         {
-            if (a.Fixed && !b.Fixed)
+            if (!b.Fixed && (a.Fixed || a.Owner.serial < b.Owner.serial))
             {
                 CollisionSkin t = a;
                 a = b;

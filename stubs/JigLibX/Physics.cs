@@ -18,6 +18,9 @@ namespace JigLibX.Physics
         internal Matrix invInertia = Matrix.Identity;
         internal float mass = 1f;
         internal bool immovable, applyGravity = true, active = true;
+        // Counts bodies in the order they are made; the newer of two moving bodies is Skin0.
+        internal readonly int serial = ++made;
+        static int made;
         PhysicsSystem system;
         CollisionSkin skin;
 
