@@ -40,10 +40,12 @@ namespace JigLibX.Physics
             set { position = value; active = true; }
         }
 
+        // The game sets the facing of players, enemies and pickups every frame; a written
+        // orientation also stops the spin, so spin the game never sees can't push them about.
         public Matrix Orientation
         {
             get { return orientation; }
-            set { orientation = value; active = true; }
+            set { orientation = value; angularVelocity = Vector3.Zero; active = true; }
         }
 
         public Vector3 Velocity
