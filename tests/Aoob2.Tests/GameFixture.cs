@@ -40,8 +40,10 @@ namespace Aoob2.Tests
 
             public override void Update(GameTime gameTime)
             {
+                // Only what was queued before this frame: what the test queues meanwhile waits for
+                // the next one, so a press and its release never fall in the same frame.
                 Action action;
-                while (Actions.TryDequeue(out action))
+                for (int n = Actions.Count; n > 0 && Actions.TryDequeue(out action); n--)
                     action();
             }
         }
