@@ -18,6 +18,9 @@ namespace JigLibX.Physics
         internal Matrix invInertia = Matrix.Identity;
         internal float mass = 1f;
         internal bool immovable, applyGravity = true, active = true;
+        // Counts bodies in the order they are made; the newer of two moving bodies is Skin0.
+        internal readonly int serial = ++made;
+        static int made;
         PhysicsSystem system;
         CollisionSkin skin;
 
@@ -37,10 +40,12 @@ namespace JigLibX.Physics
             set { position = value; active = true; }
         }
 
+        // The game sets the facing of players, enemies and pickups every frame; a written
+        // orientation also stops the spin, so spin the game never sees can't push them about.
         public Matrix Orientation
         {
             get { return orientation; }
-            set { orientation = value; active = true; }
+            set { orientation = value; angularVelocity = Vector3.Zero; active = true; }
         }
 
         public Vector3 Velocity
