@@ -28,6 +28,7 @@ namespace Aoob2
 			: base(game, model)
 		{
 			this.owner = owner;
+			this.links = links;
 			body = new Body();
 			body.owner = this;
 			this.damageAmount = damageAmount;
