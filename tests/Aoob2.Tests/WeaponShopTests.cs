@@ -1,0 +1,417 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace Aoob2.Tests
+{
+    /// <summary>
+    /// Weapons, the shop between rounds and bought turrets, in Park with player one joined
+    /// through the pad and set down by the drop-off chopper. The round's own dinosaurs are
+    /// cleared and no more come (zombiesOnScreenAtOnce 0 also keeps the round from ending);
+    /// each test places the raptors it shoots at.
+    /// </summary>
+    [Collection("Game")]
+    public class WeaponShopTests : IDisposable
+    {
+        readonly GameFixture game;
+        static Ticker ticker;
+
+        /// <summary>
+        /// Counts the game's updates, so that waits and key presses span whole frames, and runs
+        /// Each at the end of every update.
+        /// </summary>
+        sealed class Ticker : GameComponent
+        {
+            public int Count;
+            public Action Each;
+
+            public Ticker(Game game) : base(game)
+            {
+                UpdateOrder = 1000;
+            }
+
+            public override void Update(GameTime gameTime)
+            {
+                Count++;
+                if (Each != null)
+                    Each();
+            }
+        }
+
+        public WeaponShopTests(GameFixture game)
+        {
+            this.game = game;
+            game.ToMainMenu();
+            game.Run(() =>
+            {
+                if (ticker == null)
+                    G.game.Components.Add(ticker = new Ticker(G.game));
+                ticker.Each = null;
+            });
+            Choose("Start");
+            Choose("Park");
+            WaitFor(() => game.Top is GameplayScreen);
+            Tap(Keys.A);
+            // Set down by the chopper, standing, once the countdown is over.
+            WaitFor(() => game.Run(() => !Me.Dead && Round.gameMode == Round.GameMode.combat && Me.playerObject.PhysicsBody.Position.Y < 1.2f));
+            game.Run(() =>
+            {
+                G.round.zombiesOnScreenAtOnce = 0;
+                foreach (ZombieObject zombie in G.game.Components.OfType<ZombieObject>().ToList())
+                    zombie.KillZombie();
+            });
+        }
+
+        /// <summary>
+        /// Leaves the game on a new main menu, as the program starts.
+        /// </summary>
+        public void Dispose()
+        {
+            game.ToMainMenu();
+        }
+
+        void Wait(int frames)
+        {
+            int end = game.Run(() => ticker.Count) + frames;
+            while (game.Run(() => ticker.Count) < end)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Waits up to 20 seconds of game time for the condition.
+        /// </summary>
+        void WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 240 && !condition(); i++)
+                Wait(5);
+        }
+
+        void Tap(params Keys[] keys)
+        {
+            game.Hold(keys);
+            Wait(2);
+            game.Hold();
+            Wait(2);
+        }
+
+        void Choose(string entry)
+        {
+            GameScreen menu = game.Top;
+            for (int i = 0; i < 10 && GameFixture.Entries(menu)[GameFixture.Selected(menu)] != entry; i++)
+                Tap(Keys.NumPad2);
+            Tap(Keys.A);
+            WaitFor(() => game.Top != menu);
+        }
+
+        static Ship Me
+        {
+            get { return G.world.ships[0]; }
+        }
+
+        static List<Weapon> Weapons()
+        {
+            return GameFixture.Field<List<Weapon>>(Me, "weapons");
+        }
+
+        static Weapon Selected()
+        {
+            return Weapons()[GameFixture.Field<int>(Me, "selectedWeapon")];
+        }
+
+        /// <summary>
+        /// A raptor this far along X and Z from player one, chasing him.
+        /// </summary>
+        static ZombieObject Raptor(float x, float z)
+        {
+            Vector3 at = Me.playerObject.PhysicsBody.Position;
+            ZombieObject raptor = new RaptorObject(0, G.game, G.raptorModels[0], new Vector3(1.5f, 2, 1.5f), Matrix.Identity, new Vector3(at.X + x, 0, at.Z + z));
+            G.game.Components.Add(raptor);
+            return raptor;
+        }
+
+        static bool Hurt(ZombieObject zombie)
+        {
+            return GameFixture.Field<int>(zombie, "damage") > 0 || zombie.onFire || !G.game.Components.Contains(zombie);
+        }
+
+        [Theory]
+        [InlineData((G.weaponChoices)(-1), typeof(BulletObject), 1)] // the pistol everyone starts with
+        [InlineData(G.weaponChoices.uzi, typeof(BulletObject), 1)]
+        [InlineData(G.weaponChoices.shotgun, typeof(BulletObject), 5)]
+        [InlineData(G.weaponChoices.flameThrower, typeof(FlameObject), 1)]
+        [InlineData(G.weaponChoices.ak47, typeof(BulletObject), 1)]
+        [InlineData(G.weaponChoices.magnum, typeof(MagnumBulletObject), 1)]
+        [InlineData(G.weaponChoices.assaultRifle, typeof(BulletObject), 1)]
+        [InlineData(G.weaponChoices.rpg, typeof(MissileObject), 1)]
+        [InlineData(G.weaponChoices.plasmaHandGun, typeof(LaserObject), 1)]
+        [InlineData(G.weaponChoices.m240, typeof(BulletObject), 1)]
+        [InlineData(G.weaponChoices.minigun, typeof(BulletObject), 1)]
+        [InlineData(G.weaponChoices.clusterBomb, typeof(MissileObject), 5)]
+        [InlineData(G.weaponChoices.plasmaRifle, typeof(LaserObject), 1)]
+        public void EachWeaponFiresAgainOnlyAfterItsDelayHurtsTheRaptorAheadAndDropsAsAPickup(G.weaponChoices choice, Type shot, int perVolley)
+        {
+            Weapon weapon = null;
+            List<int> volleys = new List<int>(), shots = new List<int>();
+            game.Run(() =>
+            {
+                if (choice >= 0)
+                    Me.PickUpWeapon(choice);
+                weapon = Selected();
+                Assert.True(GameFixture.Field<IDictionary>(G.world.AudioManager, "sounds").Contains(GameFixture.Field<string>(weapon, "fireCueName")));
+                // A volley is an update that restarts the weapon's delay; its shots are the new
+                // ones of its kind.
+                float delayLeft = 0;
+                List<IGameComponent> seen = new List<IGameComponent>();
+                ticker.Each = () =>
+                {
+                    List<IGameComponent> now = G.game.Components.Where(c => c.GetType() == shot).ToList();
+                    float left = GameFixture.Field<float>(weapon, "timeToNextFire");
+                    if (left > delayLeft)
+                    {
+                        volleys.Add(ticker.Count);
+                        shots.Add(now.Except(seen).Count());
+                    }
+                    delayLeft = left;
+                    seen = now;
+                };
+            });
+
+            // The right stick pushed right turns player one to +X and fires while held.
+            game.Hold(Keys.L);
+            WaitFor(() => game.Run(() => volleys.Count >= 2));
+            game.Hold();
+            Wait(2);
+            game.Run(() => ticker.Each = null);
+            float frames = 60 * GameFixture.Field<float>(weapon, "fireDelay");
+            Assert.True(volleys.Count >= 2);
+            for (int i = 1; i < volleys.Count; i++)
+                Assert.InRange(volleys[i] - volleys[i - 1], frames, frames + 1);
+            Assert.All(shots, count => Assert.Equal(perVolley, count));
+
+            ZombieObject raptor = game.Run(() => Raptor(6, 0));
+            game.Hold(Keys.L);
+            WaitFor(() => game.Run(() => Hurt(raptor)));
+            game.Hold();
+            Assert.True(game.Run(() => Hurt(raptor)));
+
+            // With the raptor gone, X throws the weapon ahead as a pickup; the pistol stays.
+            game.Run(() => raptor.KillZombie());
+            Tap(Keys.X);
+            game.Run(() =>
+            {
+                Assert.Equal(choice < 0, Weapons().Contains(weapon));
+                Assert.Equal(choice < 0 ? 0 : 1, G.game.Components.OfType<PickUpObject>().Count());
+            });
+        }
+
+        [Fact]
+        public void DpadSwitchesWeaponsAroundTheInventoryAndADroppedWeaponCanBePickedUpAgain()
+        {
+            game.Run(() =>
+            {
+                Me.PickUpWeapon(G.weaponChoices.uzi);
+                Me.PickUpWeapon(G.weaponChoices.rpg);
+            });
+            Tap(Keys.NumPad6);
+            Assert.IsType<PistolWeapon>(game.Run(Selected));
+            Tap(Keys.X);
+            Assert.Equal(3, game.Run(() => Weapons().Count));
+            Tap(Keys.NumPad4);
+            Assert.IsType<RpgWeapon>(game.Run(Selected));
+
+            // Dropped, the RPG is thrown ahead (player one faces -Z); walking after it takes it.
+            Tap(Keys.X);
+            Assert.IsType<UziWeapon>(game.Run(Selected));
+            Assert.Equal(1, game.Run(() => G.game.Components.OfType<PickUpObject>().Count()));
+            game.Hold(Keys.T);
+            WaitFor(() => game.Run(() => !G.game.Components.OfType<PickUpObject>().Any()));
+            game.Hold();
+            Assert.IsType<RpgWeapon>(game.Run(Selected));
+        }
+
+        [Fact]
+        public void AirStrikeBombsEveryDinosaurScoresFiftyEachAndIsUsedUp()
+        {
+            game.Run(() =>
+            {
+                Me.PickUpWeapon(G.weaponChoices.airStrike);
+                for (int i = 0; i < 3; i++)
+                    Raptor(20, 5 * i);
+            });
+            Tap(Keys.L);
+            game.Run(() =>
+            {
+                Assert.Equal(0, G.zombieCount);
+                Assert.Equal(150, Me.PlayerScore);
+                Assert.DoesNotContain(Weapons(), w => w is AirStrikeWeapon);
+                Assert.IsType<PistolWeapon>(Selected());
+            });
+        }
+
+        [Fact]
+        public void APlasmaShotChainsOnToAtMostTwoMoreShots()
+        {
+            int chained = game.Run(() =>
+            {
+                Raptor(5, 0);
+                LaserObject shot = new LaserObject(1, 0, G.game, G.smallLaserBeamModel, new Vector3(0.5f, 0.5f, 0.5f), Matrix.Identity, Me.playerObject.PhysicsBody.Position, 4000);
+                G.game.Components.Add(shot);
+                int count = 0;
+                while (shot != null && count < 10)
+                {
+                    List<LaserObject> before = G.game.Components.OfType<LaserObject>().ToList();
+                    shot.ContinueChain();
+                    shot = G.game.Components.OfType<LaserObject>().Except(before).SingleOrDefault();
+                    if (shot != null)
+                        count++;
+                }
+                return count;
+            });
+            Assert.Equal(2, chained);
+        }
+
+        [Fact]
+        public void AfterTheRoundTheShopSellsForScoreAndTheNextRoundStartsWhenEveryPlayingShipIsReady()
+        {
+            game.Run(() =>
+            {
+                G.world.ships[1].JoinGame("Player ");
+                G.round.missionOver = true;
+                G.round.zombiesLeftToSpawn = 0;
+                G.round.zombiesOnScreenAtOnce = 20;
+            });
+            WaitFor(() => game.Top is WaveClearedScreen);
+            Tap(Keys.A);
+            WaitFor(() => game.Top is ShopScreen);
+            GameScreen shop = game.Top;
+            Assert.IsType<ShopScreen>(shop);
+            // The purchase states player one's quarter goes through, each result shown a while.
+            List<int> states = new List<int>();
+            Func<int> state = () => GameFixture.Field<int[]>(shop, "purchaseState")[0];
+            game.Run(() => ticker.Each = () =>
+            {
+                if (states.Count == 0 || states.Last() != state())
+                    states.Add(state());
+            });
+
+            // The cursor starts on the uzi: A asks "Sure?", A again buys it, and a second time
+            // it is already in the inventory.
+            game.Run(() => Me.PlayerScore = 1200);
+            Tap(Keys.A);
+            Tap(Keys.A);
+            WaitFor(() => game.Run(state) == 0);
+            Tap(Keys.A);
+            Tap(Keys.A);
+            WaitFor(() => game.Run(state) == 0);
+            game.Run(() => ticker.Each = null);
+            Assert.Equal(new[] { 0, 1, 2, 0, 1, 4, 0 }, states);
+            game.Run(() => Assert.Equal(600, Me.PlayerScore));
+
+            // Back toggles ready; player two is not ready, so the shop waits until he leaves.
+            Func<bool> ready = () => game.Run(() => GameFixture.Field<bool[]>(shop, "ready")[0]);
+            Tap(Keys.Back);
+            Assert.True(ready());
+            Tap(Keys.Back);
+            Assert.False(ready());
+            Tap(Keys.Back);
+            Assert.True(ready());
+            Assert.Same(shop, game.Top);
+            game.Run(() => G.world.ships[1].LeaveGame());
+            WaitFor(() => game.Top is GameplayScreen);
+            game.Run(() =>
+            {
+                Assert.Equal(2, G.round.RoundNumber);
+                Assert.Contains(G.round, G.game.Components.OfType<Round>());
+                Assert.Contains(Weapons(), w => w is UziWeapon);
+            });
+        }
+
+        [Fact]
+        public void TheShopTakesThePriceOnlyForWhatItSellsAndTheTrialLocksItemsUntilTheStoreSaysBought()
+        {
+            // Each case: item, score before, result (2 sold, 3 short, 5 healthy, 0 not sold), score
+            // after.
+            int[][] cases =
+            {
+                new[] { (int)G.weaponChoices.uzi, 600, 2, 0 },
+                new[] { (int)G.weaponChoices.shotgun, 399, 3, 399 },
+                new[] { (int)G.weaponChoices.healthPack, 400, 5, 400 },
+                new[] { 17, 6000, 0, 6000 }, // the chainsaw bike, priced but never sold
+            };
+            int[] locked = { 5, 9, 10, 12, 13, 14, 15, 16 };
+            game.Run(() =>
+            {
+                foreach (int[] c in cases)
+                {
+                    Me.PlayerScore = c[1];
+                    Assert.Equal(c[2], Me.AddWeapon(c[0]));
+                    Assert.Equal(c[3], Me.PlayerScore);
+                }
+
+                Me.life = 3000;
+                Me.PlayerScore = 100000;
+                Assert.Equal(2, Me.AddWeapon((int)G.weaponChoices.healthPack));
+                Assert.Equal(10000, Me.life);
+                Assert.All(locked, i => Assert.Equal(6, Me.AddWeapon(i)));
+                Assert.Equal(100000 - 400, Me.PlayerScore);
+                Guide.IsTrialMode = false;
+                try
+                {
+                    Assert.All(locked, i => Assert.Equal(2, Me.AddWeapon(i)));
+                }
+                finally
+                {
+                    Guide.IsTrialMode = true;
+                }
+            });
+        }
+
+        [Theory]
+        [InlineData(G.weaponChoices.machinegunTurret, typeof(TurretObject), typeof(BulletObject))]
+        [InlineData(G.weaponChoices.flameTurret, typeof(FlameTurretObject), typeof(FlameObject))]
+        [InlineData(G.weaponChoices.missileTurret, typeof(RocketTurretObject), typeof(MissileObject))]
+        public void ABoughtTurretComesAsACrateThatIsCarriedDroppedAndOpensIntoATurretFiringAtRaptors(G.weaponChoices item, Type turret, Type shot)
+        {
+            game.Run(() =>
+            {
+                Me.PlayerScore = 1000;
+                Guide.IsTrialMode = false;
+                try
+                {
+                    Assert.Equal(2, Me.AddWeapon((int)item));
+                }
+                finally
+                {
+                    Guide.IsTrialMode = true;
+                }
+                G.screenManager.AddScreen(new ShopScreen("Waiting"));
+            });
+            Wait(30);
+            Tap(Keys.Back);
+            WaitFor(() => game.Top is GameplayScreen);
+            Assert.True(game.Run(() => Me.playerObject.carrying && G.game.Components.OfType<CrateObject>().Count() == 1));
+
+            Tap(Keys.X);
+            WaitFor(() => game.Run(() => G.game.Components.OfType<TurretObject>().Any()));
+            game.Run(() =>
+            {
+                Assert.Empty(G.game.Components.OfType<CrateObject>());
+                Assert.Equal(turret, G.game.Components.OfType<TurretObject>().Single().GetType());
+            });
+
+            List<ZombieObject> raptors = game.Run(() => Enumerable.Range(0, 5).Select(i => Raptor(15, 6 * i - 12)).ToList());
+            bool fired = false;
+            game.Run(() => ticker.Each = () => fired |= G.game.Components.Any(c => c.GetType() == shot));
+            WaitFor(() => game.Run(() => fired && raptors.Any(Hurt)));
+            game.Run(() => ticker.Each = null);
+            Assert.True(fired);
+            Assert.True(game.Run(() => raptors.Any(Hurt)));
+        }
+    }
+}
