@@ -265,6 +265,7 @@ namespace Aoob2 {
 				}
 				// This check runs after every branch, including while paused or covered.
 				if (G.exitToMainMenu) {
+					G.exitToMainMenu = false;
 					IsExiting = true;
 					ScreenManager.AddScreen (new MainMenuScreen ());
 					return;
