@@ -170,6 +170,10 @@ namespace Aoob2 {
 				if (component is Brachio) {
 					gameComponentsToRemove.Add (component);
 				}
+				if (component is DropOffChopper) {
+					gameComponentsToRemove.Add (component);
+					DropOffChopper.Count--;
+				}
 			}
 			foreach (GameComponent component in gameComponentsToRemove) {
 				if (component is PhysicObject) {
