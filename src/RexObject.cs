@@ -118,7 +118,7 @@ namespace Aoob2
         protected override void TurnTowardsTarget(GameTime gameTime)
         {
             if (!G.world.ships[target].Playing)
-                target = random.Next(0, 3);
+                target = random.Next(0, 4);
 
             Vector2 forward = new Vector2((float)Math.Sin(rotation), -(float)Math.Cos(rotation));
             Vector2 right = new Vector2(-forward.Y, forward.X);

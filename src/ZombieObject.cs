@@ -205,10 +205,10 @@ namespace Aoob2
 
         protected virtual void TurnTowardsTarget(GameTime gameTime)
         {
-            // When the target ship is not playing, a random ship from 0 to 2 is picked; it may
+            // When the target ship is not playing, a random ship from 0 to 3 is picked; it may
             // also be out of play and is checked again next call.
             if (!G.world.ships[target].Playing)
-                target = random.Next(0, 3);
+                target = random.Next(0, 4);
 
             Vector2 forward = new Vector2((float)Math.Sin(rotation), -(float)Math.Cos(rotation));
             Vector2 right = new Vector2(-forward.Y, forward.X);
