@@ -24,7 +24,7 @@ namespace Aoob2
             : base(owner)
         {
             iconRectangle = new Rectangle(0, 192, 64, 64);
-            weaponIndex = (int)G.weaponChoices.plasmaRifle;
+            weaponIndex = 10;
             weaponStance = G.WeaponStance.rifle;
             weaponName = "Plasma Rifle";
           
@@ -84,7 +84,7 @@ namespace Aoob2
                 new PickUpObject(G.game,
                 playerObject.PhysicsBody.Position
                 + Vector3.Transform(new Vector3(0, 1, 2), playerObject.PhysicsBody.Orientation),
-                G.weaponModels[(int)G.weaponChoices.plasmaRifle],
+                G.weaponModels[10],
                 G.weaponChoices.plasmaRifle);
 
             // The pickup is tossed up and forward at (0, 6, 9) in the player's frame.
