@@ -170,6 +170,10 @@ namespace Aoob2 {
 				if (component is Brachio) {
 					gameComponentsToRemove.Add (component);
 				}
+				if (component is DropOffChopper) {
+					gameComponentsToRemove.Add (component);
+					DropOffChopper.Count--;
+				}
 			}
 			foreach (GameComponent component in gameComponentsToRemove) {
 				if (component is PhysicObject) {
@@ -265,6 +269,7 @@ namespace Aoob2 {
 				}
 				// This check runs after every branch, including while paused or covered.
 				if (G.exitToMainMenu) {
+					G.exitToMainMenu = false;
 					IsExiting = true;
 					ScreenManager.AddScreen (new MainMenuScreen ());
 					return;
