@@ -174,6 +174,9 @@ namespace Aoob2 {
 					gameComponentsToRemove.Add (component);
 					DropOffChopper.Count--;
 				}
+				if (component is ParticleSystem) {
+					gameComponentsToRemove.Add (component);
+				}
 			}
 			foreach (GameComponent component in gameComponentsToRemove) {
 				if (component is PhysicObject) {

@@ -222,7 +222,7 @@ namespace Aoob2.Tests
             {
                 Assert.Single(G.screenManager.GetScreens());
                 Assert.IsType<MainMenuScreen>(G.screenManager.GetScreens()[0]);
-                Assert.Empty(G.game.Components.Where(c => c is PhysicObject || c is Round || c is Camera || c is Brachio || c is DropOffChopper));
+                Assert.Empty(G.game.Components.Where(c => c is PhysicObject || c is Round || c is Camera || c is Brachio || c is DropOffChopper || c is ParticleSystem));
                 Assert.Empty(G.playerObjects);
             });
         }
