@@ -177,6 +177,9 @@ namespace Aoob2 {
 				if (component is ParticleSystem) {
 					gameComponentsToRemove.Add (component);
 				}
+				if (component is Helicopter || component is MissionGoal) {
+					gameComponentsToRemove.Add (component);
+				}
 			}
 			foreach (GameComponent component in gameComponentsToRemove) {
 				if (component is PhysicObject) {

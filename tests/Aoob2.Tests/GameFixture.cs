@@ -140,6 +140,17 @@ namespace Aoob2.Tests
         }
 
         /// <summary>
+        /// Runs frames until the condition holds, at most this many.
+        /// </summary>
+        public bool Until(Func<bool> condition, int frames = 300)
+        {
+            for (int i = 0; i < frames; i++)
+                if (Run(condition))
+                    return true;
+            return false;
+        }
+
+        /// <summary>
         /// Holds the pad inputs of these keys (see VirtualGamePad's map) for one frame, then lets
         /// go for one.
         /// </summary>

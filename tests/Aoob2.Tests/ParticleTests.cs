@@ -34,7 +34,7 @@ namespace Aoob2.Tests
         {
             // Round one lets the players fortify for 3 s before the fight.
             game.Press(Keys.A);
-            game.Frames(200);
+            Assert.True(game.Until(() => !G.world.ships[0].Dead && Round.gameMode == Round.GameMode.combat, 1500));
             game.Run(() => G.world.ships[0].PickUpWeapon(G.weaponChoices.ak47));
             Assert.Equal(0, game.Run(() => G.fireParticles.count + G.smokeParticles.count));
             game.Hold(Keys.L);
