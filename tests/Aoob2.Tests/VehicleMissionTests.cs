@@ -21,6 +21,7 @@ namespace Aoob2.Tests
         {
             this.game = game;
             game.ToMainMenu();
+            game.Run(() => G.random = new Random(4));
             game.Choose("Start");
             game.Choose("Park");
             Assert.True(game.Until(() => G.screenManager.GetScreens().Last() is GameplayScreen, 600));
