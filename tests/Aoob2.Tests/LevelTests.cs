@@ -24,8 +24,7 @@ namespace Aoob2.Tests
         {
             game.Choose("Start");
             game.Choose("Park");
-            for (int i = 0; i < 600 && !(game.Top is GameplayScreen); i++)
-                game.Frames(1);
+            game.Until(() => G.screenManager.GetScreens().Last() is GameplayScreen, 1200);
             game.Frames(60);
         }
 
@@ -40,8 +39,7 @@ namespace Aoob2.Tests
         void JoinAndLand()
         {
             game.Press(Keys.A);
-            for (int i = 0; i < 600 && game.Run(() => One.Dead); i++)
-                game.Frames(1);
+            game.Until(() => !One.Dead, 1200);
             game.Frames(60);
         }
 
@@ -105,8 +103,7 @@ namespace Aoob2.Tests
             Func<float> nearest = () => G.game.Components.OfType<ZombieObject>().Min(z => Vector3.Distance(z.PhysicsBody.Position, One.playerObject.PhysicsBody.Position));
             float before = game.Run(nearest);
             game.Run(() => One.Safe = false);
-            for (int i = 0; i < 600 && game.Run(() => One.life) >= 10000; i++)
-                game.Frames(1);
+            game.Until(() => One.life < 10000, 1200);
             Assert.True(game.Run(() => One.life) < 10000);
             Assert.True(game.Run(nearest) < before - 5);
 
@@ -127,8 +124,7 @@ namespace Aoob2.Tests
                 G.SpawnZombie(One.playerObject.PhysicsBody.Position + new Vector3(10, 0, 0));
             });
             game.Hold(Keys.L);
-            for (int i = 0; i < 600 && game.Run(() => G.zombieCount) > 0; i++)
-                game.Frames(1);
+            game.Until(() => G.zombieCount <= 0, 1200);
             game.Hold();
             game.Run(() =>
             {
@@ -177,8 +173,7 @@ namespace Aoob2.Tests
                 Assert.Equal(4, One.lives);
                 Assert.DoesNotContain(One.playerObject, G.playerObjects);
             });
-            for (int i = 0; i < 900 && game.Run(() => One.Dead); i++)
-                game.Frames(1);
+            game.Until(() => !One.Dead, 1800);
             game.Run(() =>
             {
                 Assert.Contains(One.playerObject, G.playerObjects);
@@ -204,8 +199,7 @@ namespace Aoob2.Tests
             game.Press(Keys.P);
             game.Choose("Quit Game");
             game.Press(Keys.A);
-            for (int i = 0; i < 300 && !(game.Top is MainMenuScreen); i++)
-                game.Frames(1);
+            game.Until(() => G.screenManager.GetScreens().Last() is MainMenuScreen, 600);
             game.Frames(30);
             AssertBackOnTheMainMenuWithTheLevelGone();
             game.Frames(600);

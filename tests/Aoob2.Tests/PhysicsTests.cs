@@ -28,12 +28,8 @@ namespace Aoob2.Tests
             game.Frames(60);
             game.Run(() => G.round.zombiesOnScreenAtOnce = 0);
             game.Press(Keys.A);
-            for (int i = 0; !game.Run(() => Round.gameMode == Round.GameMode.combat && Player.IsBodyEnabled
-                && Player.CollisionSkin.Collisions.Count > 0 && Player.Velocity.Length() < 0.1f); i++)
-            {
-                Assert.True(i < 600, "player one never came to rest");
-                game.Frames(1);
-            }
+            Assert.True(game.Until(() => Round.gameMode == Round.GameMode.combat && Player.IsBodyEnabled
+                && Player.CollisionSkin.Collisions.Count > 0 && Player.Velocity.Length() < 0.1f, 1200), "player one never came to rest");
         }
 
         static Body Player

@@ -22,8 +22,7 @@ namespace Aoob2.Tests
         static Ticker ticker;
 
         /// <summary>
-        /// Counts the game's updates, so that waits and key presses span whole frames, and runs
-        /// Each at the end of every update.
+        /// Counts the game's updates and runs Each at the end of every update.
         /// </summary>
         sealed class Ticker : GameComponent
         {
@@ -53,12 +52,12 @@ namespace Aoob2.Tests
                     G.game.Components.Add(ticker = new Ticker(G.game));
                 ticker.Each = null;
             });
-            Choose("Start");
-            Choose("Park");
-            WaitFor(() => game.Top is GameplayScreen);
-            Tap(Keys.A);
+            game.Choose("Start");
+            game.Choose("Park");
+            game.Until(() => G.screenManager.GetScreens().Last() is GameplayScreen, 1200);
+            game.Press(Keys.A);
             // Set down by the chopper, standing, once the countdown is over.
-            WaitFor(() => game.Run(() => !Me.Dead && Round.gameMode == Round.GameMode.combat && Me.playerObject.PhysicsBody.Position.Y < 1.2f));
+            game.Until(() => !Me.Dead && Round.gameMode == Round.GameMode.combat && Me.playerObject.PhysicsBody.Position.Y < 1.2f, 1200);
             game.Run(() =>
             {
                 G.round.zombiesOnScreenAtOnce = 0;
@@ -73,40 +72,6 @@ namespace Aoob2.Tests
         public void Dispose()
         {
             game.ToMainMenu();
-        }
-
-        void Wait(int frames)
-        {
-            int end = game.Run(() => ticker.Count) + frames;
-            while (game.Run(() => ticker.Count) < end)
-            {
-            }
-        }
-
-        /// <summary>
-        /// Waits up to 20 seconds of game time for the condition.
-        /// </summary>
-        void WaitFor(Func<bool> condition)
-        {
-            for (int i = 0; i < 240 && !condition(); i++)
-                Wait(5);
-        }
-
-        void Tap(params Keys[] keys)
-        {
-            game.Hold(keys);
-            Wait(2);
-            game.Hold();
-            Wait(2);
-        }
-
-        void Choose(string entry)
-        {
-            GameScreen menu = game.Top;
-            for (int i = 0; i < 10 && GameFixture.Entries(menu)[GameFixture.Selected(menu)] != entry; i++)
-                Tap(Keys.NumPad2);
-            Tap(Keys.A);
-            WaitFor(() => game.Top != menu);
         }
 
         static Ship Me
@@ -184,9 +149,9 @@ namespace Aoob2.Tests
 
             // The right stick pushed right turns player one to +X and fires while held.
             game.Hold(Keys.L);
-            WaitFor(() => game.Run(() => volleys.Count >= 2));
+            game.Until(() => volleys.Count >= 2, 1200);
             game.Hold();
-            Wait(2);
+            game.Frames(2);
             game.Run(() => ticker.Each = null);
             float frames = 60 * GameFixture.Field<float>(weapon, "fireDelay");
             Assert.True(volleys.Count >= 2);
@@ -196,13 +161,13 @@ namespace Aoob2.Tests
 
             ZombieObject raptor = game.Run(() => Raptor(6, 0));
             game.Hold(Keys.L);
-            WaitFor(() => game.Run(() => Hurt(raptor)));
+            game.Until(() => Hurt(raptor), 1200);
             game.Hold();
             Assert.True(game.Run(() => Hurt(raptor)));
 
             // With the raptor gone, X throws the weapon ahead as a pickup; the pistol stays.
             game.Run(() => raptor.KillZombie());
-            Tap(Keys.X);
+            game.Press(Keys.X);
             game.Run(() =>
             {
                 Assert.Equal(choice < 0, Weapons().Contains(weapon));
@@ -218,19 +183,19 @@ namespace Aoob2.Tests
                 Me.PickUpWeapon(G.weaponChoices.uzi);
                 Me.PickUpWeapon(G.weaponChoices.rpg);
             });
-            Tap(Keys.NumPad6);
+            game.Press(Keys.NumPad6);
             Assert.IsType<PistolWeapon>(game.Run(Selected));
-            Tap(Keys.X);
+            game.Press(Keys.X);
             Assert.Equal(3, game.Run(() => Weapons().Count));
-            Tap(Keys.NumPad4);
+            game.Press(Keys.NumPad4);
             Assert.IsType<RpgWeapon>(game.Run(Selected));
 
             // Dropped, the RPG is thrown ahead (player one faces -Z); walking after it takes it.
-            Tap(Keys.X);
+            game.Press(Keys.X);
             Assert.IsType<UziWeapon>(game.Run(Selected));
             Assert.Equal(1, game.Run(() => G.game.Components.OfType<PickUpObject>().Count()));
             game.Hold(Keys.T);
-            WaitFor(() => game.Run(() => !G.game.Components.OfType<PickUpObject>().Any()));
+            game.Until(() => !G.game.Components.OfType<PickUpObject>().Any(), 1200);
             game.Hold();
             Assert.IsType<RpgWeapon>(game.Run(Selected));
         }
@@ -244,7 +209,7 @@ namespace Aoob2.Tests
                 for (int i = 0; i < 3; i++)
                     Raptor(20, 5 * i);
             });
-            Tap(Keys.L);
+            game.Press(Keys.L);
             game.Run(() =>
             {
                 Assert.Equal(0, G.zombieCount);
@@ -286,9 +251,9 @@ namespace Aoob2.Tests
                 G.round.zombiesLeftToSpawn = 0;
                 G.round.zombiesOnScreenAtOnce = 20;
             });
-            WaitFor(() => game.Top is WaveClearedScreen);
-            Tap(Keys.A);
-            WaitFor(() => game.Top is ShopScreen);
+            game.Until(() => G.screenManager.GetScreens().Last() is WaveClearedScreen, 1200);
+            game.Press(Keys.A);
+            game.Until(() => G.screenManager.GetScreens().Last() is ShopScreen, 1200);
             GameScreen shop = game.Top;
             Assert.IsType<ShopScreen>(shop);
             // The purchase states player one's quarter goes through, each result shown a while.
@@ -303,27 +268,27 @@ namespace Aoob2.Tests
             // The cursor starts on the uzi: A asks "Sure?", A again buys it, and a second time
             // it is already in the inventory.
             game.Run(() => Me.PlayerScore = 1200);
-            Tap(Keys.A);
-            Tap(Keys.A);
-            WaitFor(() => game.Run(state) == 0);
-            Tap(Keys.A);
-            Tap(Keys.A);
-            WaitFor(() => game.Run(state) == 0);
+            game.Press(Keys.A);
+            game.Press(Keys.A);
+            game.Until(() => state() == 0, 1200);
+            game.Press(Keys.A);
+            game.Press(Keys.A);
+            game.Until(() => state() == 0, 1200);
             game.Run(() => ticker.Each = null);
             Assert.Equal(new[] { 0, 1, 2, 0, 1, 4, 0 }, states);
             game.Run(() => Assert.Equal(600, Me.PlayerScore));
 
             // Back toggles ready; player two is not ready, so the shop waits until he leaves.
             Func<bool> ready = () => game.Run(() => GameFixture.Field<bool[]>(shop, "ready")[0]);
-            Tap(Keys.Back);
+            game.Press(Keys.Back);
             Assert.True(ready());
-            Tap(Keys.Back);
+            game.Press(Keys.Back);
             Assert.False(ready());
-            Tap(Keys.Back);
+            game.Press(Keys.Back);
             Assert.True(ready());
             Assert.Same(shop, game.Top);
             game.Run(() => G.world.ships[1].LeaveGame());
-            WaitFor(() => game.Top is GameplayScreen);
+            game.Until(() => G.screenManager.GetScreens().Last() is GameplayScreen, 1200);
             game.Run(() =>
             {
                 Assert.Equal(2, G.round.RoundNumber);
@@ -392,13 +357,13 @@ namespace Aoob2.Tests
                 }
                 G.screenManager.AddScreen(new ShopScreen("Waiting"));
             });
-            Wait(30);
-            Tap(Keys.Back);
-            WaitFor(() => game.Top is GameplayScreen);
+            game.Frames(30);
+            game.Press(Keys.Back);
+            game.Until(() => G.screenManager.GetScreens().Last() is GameplayScreen, 1200);
             Assert.True(game.Run(() => Me.playerObject.carrying && G.game.Components.OfType<CrateObject>().Count() == 1));
 
-            Tap(Keys.X);
-            WaitFor(() => game.Run(() => G.game.Components.OfType<TurretObject>().Any()));
+            game.Press(Keys.X);
+            game.Until(() => G.game.Components.OfType<TurretObject>().Any(), 1200);
             game.Run(() =>
             {
                 Assert.Empty(G.game.Components.OfType<CrateObject>());
@@ -408,7 +373,7 @@ namespace Aoob2.Tests
             List<ZombieObject> raptors = game.Run(() => Enumerable.Range(0, 5).Select(i => Raptor(15, 6 * i - 12)).ToList());
             bool fired = false;
             game.Run(() => ticker.Each = () => fired |= G.game.Components.Any(c => c.GetType() == shot));
-            WaitFor(() => game.Run(() => fired && raptors.Any(Hurt)));
+            game.Until(() => fired && raptors.Any(Hurt), 1200);
             game.Run(() => ticker.Each = null);
             Assert.True(fired);
             Assert.True(game.Run(() => raptors.Any(Hurt)));
