@@ -174,10 +174,7 @@ namespace Aoob2 {
 					gameComponentsToRemove.Add (component);
 					DropOffChopper.Count--;
 				}
-				if (component is ParticleSystem) {
-					gameComponentsToRemove.Add (component);
-				}
-				if (component is Helicopter || component is MissionGoal) {
+				if (component is ParticleSystem || component is Helicopter || component is MissionGoal) {
 					gameComponentsToRemove.Add (component);
 				}
 			}
