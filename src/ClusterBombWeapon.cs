@@ -18,7 +18,7 @@ namespace Aoob2
         public ClusterBombWeapon(Ship owner) : base(owner)
         {
             iconRectangle = new Rectangle(128, 64, 64, 64);
-            weaponIndex = 7;
+            weaponIndex = 4;
             weaponStance = G.WeaponStance.rifle;
             weaponName = "ClusterBomb";
             fireDelay = 1.2f;

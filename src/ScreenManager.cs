@@ -315,7 +315,7 @@ namespace Aoob2
 
             // alpha is cast to byte, so values outside 0–255 wrap around. 0 leaves the image
             // unchanged and 255 covers it with opaque black.
-            spriteBatch.Draw(blankTexture, new Rectangle(0, 0, viewport.Width, viewport.Height), new Color(0, 0, 0, (int)alpha));
+            spriteBatch.Draw(blankTexture, new Rectangle(0, 0, viewport.Width, viewport.Height), new Color((byte)0, (byte)0, (byte)0, (byte)alpha));
 
             spriteBatch.End();
         }

@@ -80,9 +80,6 @@ namespace Aoob2.Tests
         }
 
         /// <summary>
-        /// Runs the action at the start of the next frame's Update and waits for it.
-        /// </summary>
-        /// <summary>
         /// Holds the pad inputs of these keys in the next frame and runs the action at the end of
         /// that frame's Update, after every other component.
         /// </summary>
