@@ -84,12 +84,14 @@ namespace Aoob2
                         else
                         {
                             DestroyBullet();
+                            break;
                         }
                     }
 
                     if (info.SkinInfo.Skin1.Owner.owner is SolidObject)
                     {
                         DestroyBullet();
+                        break;
                     }
                 }
 

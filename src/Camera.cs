@@ -316,6 +316,7 @@ namespace Aoob2
         {
             nearPlaneDistance = 2f;
             farPlaneDistance = 200f;
+            UpdateProjection();
 
             if (G.playerObjects.Count > 0)
             {

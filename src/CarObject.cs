@@ -152,7 +152,7 @@ namespace Aoob2
             if (!occupied)
             {
                 car.Accelerate = 0;
-                car.Steer = 1f;
+                car.Steer = 0f;
 
             }
             else

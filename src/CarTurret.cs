@@ -43,7 +43,7 @@ namespace Aoob2
                 }
                 else
                 {
-                    rotation += Math.Min(angle, turnSign * 0.016f * 6f);
+                    rotation += turnSign * Math.Min(angle, 0.016f * 6f);
                 }
             }
 

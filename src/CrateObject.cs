@@ -167,8 +167,8 @@ namespace Aoob2
         public override void GetPickedUp(PlayerObject playerObject)
         {
 
-            // Also refuses pickup while the drop delay is still counting.
-            if (playerObject.carrying == false && recentlyDropped <= 0)
+            // Also refuses pickup while the drop delay is still counting, or while someone carries it.
+            if (playerObject.carrying == false && recentlyDropped <= 0 && !beingCarried)
             {
                 body.DisableBody();
                 carrier = playerObject;

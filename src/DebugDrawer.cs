@@ -20,7 +20,7 @@ using JigLibX.Utils;
 namespace Aoob2
 {
     /// <summary>
-    /// Collects line vertices from DrawShape calls during a frame and draws them as one line list,
+    /// Collects line vertices from DrawShape calls during a frame and draws them as one line strip,
     /// then empties the buffer.
     /// </summary>
     public class DebugDrawer : DrawableGameComponent
@@ -136,10 +136,6 @@ namespace Aoob2
             }
         }
 
-        /// <summary>
-        /// Unlike the other overloads, only one transparent vertex is added here, so the jump
-        /// segment is not fully hidden.
-        /// </summary>
         public void DrawShape(VertexPositionColor[] shape)
         {
             // Add a null jump 
@@ -147,6 +143,7 @@ namespace Aoob2
             {
                 Vector3 lastV = vertexData[vertexData.Count - 1].Position;
                 vertexData.Add(new VertexPositionColor(lastV, new Color(0, 0, 0, 0)));
+                vertexData.Add(new VertexPositionColor(shape[0].Position, new Color(0, 0, 0, 0)));
             }
 
             foreach (VertexPositionColor v in shape)

@@ -102,7 +102,7 @@ namespace Aoob2
             // Any player touching the car sets the shared repair hint.
             foreach (CollisionInfo info in collision.Collisions)
             {
-                if (info.SkinInfo.Skin1 != null && info.SkinInfo.Skin1.Owner != null)
+                if (info.SkinInfo.Skin1 != null && info.SkinInfo.Skin1.Owner != null && info.SkinInfo.Skin0.Owner != null)
                 {
 
                     if (info.SkinInfo.Skin1 == this.PhysicsSkin)

@@ -58,6 +58,7 @@ namespace Aoob2
 					G.game.Components.Remove(this);
 					G.Beacons.Remove(this);
 					count--;
+					break;
 				}
 			}
 

@@ -777,6 +777,10 @@ namespace Aoob2
                         // Choose technique to draw model.
                         switch (shadowTechnique)
                         {
+                            case ShadowTechnique.None:
+                                eff.CurrentTechnique = eff.Techniques["Lambert"];
+                                break;
+
                             case ShadowTechnique.ShadowMapping:
                                 eff.CurrentTechnique = eff.Techniques["LambertWithShadows"];
                                 break;

@@ -56,8 +56,8 @@ namespace Aoob2 {
             // at 0 the width goes negative.
             heartSource.Width = (16) * (lives - 1);
             
-            // 5000 life fills the 128-pixel bar (scale 1 times 2); 2500 gives scale 0.5, about 64
-            // pixels. Life above 5000 overflows the frame.
+            // Full life, 10000, fills the 128-pixel bar (scale 2); 5000 gives scale 1, 64 pixels.
+            // Life above 10000 overflows the frame.
             fillWidth.X =  life / 5000;
 
             color = Color.Green;

@@ -63,6 +63,7 @@ namespace Aoob2
 					{
 						G.plasmaParticles.AddParticle(PhysicsBody.Position, PhysicsBody.Velocity / 2);
 					}
+					break;
 				}
 			}
 

@@ -79,10 +79,12 @@ namespace Aoob2
                         G.world.ships[owner].PlayerScore += damageAmount / 200;
                         ((ZombieObject)colInfo.SkinInfo.Skin1.Owner.owner).DamageZombie(damageAmount, true);
                         DestroyBullet();
+                        return;
                     }
                     if (colInfo.SkinInfo.Skin1.Owner.owner is SolidObject)
                     {
                         DestroyBullet();
+                        return;
                     }
                 }
             }

@@ -154,8 +154,8 @@ namespace Aoob2
         public virtual void GetPickedUp(PlayerObject playerObject)
         {
                 
-                // Refuses a player who is already carrying something.
-                if (playerObject.carrying == false)
+                // Refuses a player who is already carrying something, or while someone carries it.
+                if (playerObject.carrying == false && !beingCarried)
                 {
                     body.DisableBody();
                     carrier = playerObject;

@@ -72,7 +72,7 @@ namespace Aoob2
             if (timeSinceLastFrame > millisecondsPerFrame)
             {
                 currentFrame++;
-                if (currentFrame >= G.personModels.Count - 1)
+                if (currentFrame >= G.personModels.Count)
                     currentFrame = 0;
                 // Resetting to zero rather than subtracting throws away any time left over past 50
                 // ms.
@@ -80,7 +80,7 @@ namespace Aoob2
             }
             foreach (CollisionInfo info in collision.Collisions)
             {
-                if (info.SkinInfo.Skin1 != null && info.SkinInfo.Skin1.Owner != null)
+                if (info.SkinInfo.Skin1 != null && info.SkinInfo.Skin1.Owner != null && info.SkinInfo.Skin0.Owner != null)
                 {
                     // The collision can list this skin as either skin, so take whichever one is
                     // not ours.
@@ -125,6 +125,7 @@ namespace Aoob2
                                     2, 2, 10);
                                 G.game.Components.Add(chunk);
                             }
+                        return;
                     }
                 }
             }

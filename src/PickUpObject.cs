@@ -94,7 +94,7 @@ namespace Aoob2
                     // dropped it does not grab it back at once.
                     foreach (CollisionInfo info in collision.Collisions)
                     {
-                        if (info.SkinInfo.Skin1 != null && info.SkinInfo.Skin1.Owner != null)
+                        if (info.SkinInfo.Skin1 != null && info.SkinInfo.Skin1.Owner != null && info.SkinInfo.Skin0.Owner != null)
                         {
                             if (info.SkinInfo.Skin1 == PhysicsSkin)
                                 otherSkin = info.SkinInfo.Skin0;
@@ -109,6 +109,7 @@ namespace Aoob2
                                 G.game.Components.Remove(this);
                                 G.Beacons.Remove(this);
                                 PlaceInInventory((PlayerObject)otherSkin.Owner.owner);
+                                break;
                             }
                         }
                     }

@@ -126,6 +126,7 @@ namespace Aoob2 {
                             G.world.ships[owner].carObject = carObject;
                             carObject.owner = owner;
                             carObject.occupied = true; // someone is driving this car now..
+                            break;
                         }
                     }
                 }
@@ -160,7 +161,7 @@ namespace Aoob2 {
             PhysicsBody.Velocity = Vector3.Up * 8 + G.world.ships[owner].carObject.PhysicsBody.Velocity;
 
             // Resets the abandoned car's controls so it does not keep driving by itself.
-            G.world.ships[owner].carObject.Car.Steer = 1;
+            G.world.ships[owner].carObject.Car.Steer = 0;
             G.world.ships[owner].carObject.Car.Accelerate = 0;
             G.world.ships[owner].carObject.Car.HBrake = 0;
             //Disable Car
@@ -254,7 +255,7 @@ namespace Aoob2 {
             }
 
             foreach (CollisionInfo info in collision.Collisions) {
-                if (info.SkinInfo.Skin1 != null && info.SkinInfo.Skin1.Owner != null) {
+                if (info.SkinInfo.Skin1 != null && info.SkinInfo.Skin1.Owner != null && info.SkinInfo.Skin0.Owner != null) {
                     // Either skin in the pair may be this player's, so take the one that is not.
                     if (info.SkinInfo.Skin1 == PhysicsSkin) {
                         otherSkin = info.SkinInfo.Skin0;

@@ -194,6 +194,7 @@ namespace Aoob2
         /// </summary>
         public void Update(Vector3 lightDir, Matrix viewProjection)
         {
+            this.lightDir = lightDir;
             // corners of view frustum in world space
             BoundingFrustum frustum = new BoundingFrustum(viewProjection);
             Vector3[] corners = frustum.GetCorners();

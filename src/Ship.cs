@@ -1078,7 +1078,7 @@ namespace Aoob2
                                 if (rightStick.Length() > 0.75f)
                                     Rotation += (float)(theta * s);
                                 else
-                                    Rotation += (float)Math.Min(theta, (s * elapsedTime * rotationRadiansPerSecond));
+                                    Rotation += (float)(s * Math.Min(theta, elapsedTime * rotationRadiansPerSecond));
                             }
                         }
                         else
@@ -1093,7 +1093,7 @@ namespace Aoob2
 
                             if (theta > 0.0f)
                             {
-                                Rotation += (float)Math.Min(theta, (s * elapsedTime * rotationRadiansPerSecond));
+                                Rotation += (float)(s * Math.Min(theta, elapsedTime * rotationRadiansPerSecond));
                             }
                         }
 
@@ -1311,7 +1311,7 @@ namespace Aoob2
                         double steerTheta = Math.Acos(Vector2.Dot(steerStick, heading));
                         float steerSign = Vector2.Dot(steerStick, headingPerp) > 0.0f ? 1.0f : -1.0f;
                         if (steerTheta > 0.0f)
-                            Rotation += (float)Math.Min(steerTheta, (steerSign * elapsedTime * rotationRadiansPerSecond));
+                            Rotation += (float)(steerSign * Math.Min(steerTheta, elapsedTime * rotationRadiansPerSecond));
 
                         if (leftStick.LengthSquared() > 0.0f)
                         {
@@ -1432,7 +1432,7 @@ namespace Aoob2
 
                             if (theta > 0.0f)
                             {
-                                Rotation += (float)Math.Min(theta, (s * elapsedTime * rotationRadiansPerSecond));
+                                Rotation += (float)(s * Math.Min(theta, elapsedTime * rotationRadiansPerSecond));
                             }
                         }
                         else
@@ -1444,7 +1444,7 @@ namespace Aoob2
 
                             if (theta > 0.0f)
                             {
-                                Rotation += (float)Math.Min(theta, (s * elapsedTime * rotationRadiansPerSecond));
+                                Rotation += (float)(s * Math.Min(theta, elapsedTime * rotationRadiansPerSecond));
                             }
                         }
                         if (leftStick.LengthSquared() > 0.0f)
@@ -1584,6 +1584,7 @@ namespace Aoob2
                             else if (currentGamePadState.Buttons.B == ButtonState.Pressed && lastGamePadState.Buttons.B == ButtonState.Released)
                             {
                                 this.playerObject.placingBlock = false;
+                                this.movingBox.PhysicsBody.DisableBody();
                                 G.game.Components.Remove(movingBox);
                             }
                             else
@@ -1736,7 +1737,7 @@ namespace Aoob2
                                     if (rightStick.Length() > 0.75f)
                                         Rotation += (float)(theta * s);
                                     else
-                                        Rotation += (float)Math.Min(theta, (s * elapsedTime * rotationRadiansPerSecond));
+                                        Rotation += (float)(s * Math.Min(theta, elapsedTime * rotationRadiansPerSecond));
                                 }
                             }
                             else
@@ -1748,7 +1749,7 @@ namespace Aoob2
 
                                 if (theta > 0.0f)
                                 {
-                                    Rotation += (float)Math.Min(theta, (s * elapsedTime * rotationRadiansPerSecond));
+                                    Rotation += (float)(s * Math.Min(theta, elapsedTime * rotationRadiansPerSecond));
                                 }
 
                             }
@@ -1910,7 +1911,7 @@ namespace Aoob2
                             double steerTheta = Math.Acos(Vector2.Dot(steerStick, heading));
                             float steerSign = Vector2.Dot(steerStick, headingPerp) > 0.0f ? 1.0f : -1.0f;
                             if (steerTheta > 0.0f)
-                                Rotation += (float)Math.Min(steerTheta, (steerSign * elapsedTime * rotationRadiansPerSecond));
+                                Rotation += (float)(steerSign * Math.Min(steerTheta, elapsedTime * rotationRadiansPerSecond));
 
                             if (leftStick.LengthSquared() > 0.0f)
                             {

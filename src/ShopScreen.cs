@@ -35,6 +35,11 @@ namespace Aoob2
         /// values to its message, so they must stay in step with CheckPrice and AddWeapon.
         /// </summary>
         int[] purchaseState = new int[4] {0, 0, 0, 0};
+        /// <summary>
+        /// The purchase state each player's quarter was last drawn with, so a result's cue plays
+        /// once, on the first frame that shows it.
+        /// </summary>
+        int[] drawnState = new int[4] {0, 0, 0, 0};
         Point readyFrame = new Point(5, 7);
         Point pressStartFrame = new Point(4, 7);
         Point sheetSize = new Point(8, 8);
@@ -398,6 +403,9 @@ namespace Aoob2
         }
         public override void Draw(GameTime gameTime)
         {
+            // The labels below are drawn through this copy, so the screen's message stays as it
+            // was opened.
+            string message = this.message;
             // Darken down any other screens that were drawn beneath the popup.
             ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 2 / 3);
 
@@ -448,8 +456,6 @@ namespace Aoob2
                     // Integer division, so the scale steps in whole units. A 1280-wide viewport
                     // gives 2, and any width below 640 gives 0.
                     float scale = viewport.Width / 640;
-                    // Overwrites the message field used for the centred text, so after the first
-                    // Draw that text shows whatever was drawn last.
                     message = "Press A on\n\rgame screen\n\rto join.";
                     textSizeNew = scale * smallFont.MeasureString(message);
                     ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
@@ -486,6 +492,8 @@ namespace Aoob2
                     ScreenManager.SpriteBatch.DrawString(smallFont, message, newPosition, Color.Gold, 0, Vector2.Zero, scale, SpriteEffects.None, 0f);
                     center = new Vector2(textFrameTwo[i].X + textFrameTwo[i].Width / 2, textFrameTwo[i].Y + textFrameTwo[i].Height / 2);
 
+                    bool newState = drawnState[i] != purchaseState[i];
+                    drawnState[i] = purchaseState[i];
                     switch (purchaseState[i])
                     {
                         case 1:
@@ -500,44 +508,48 @@ namespace Aoob2
                             textSizeNew = scale * smallFont.MeasureString(message);
                             ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
                             ScreenManager.SpriteBatch.DrawString(smallFont, message, center - textSizeNew / 2, Color.White, 0, Vector2.Zero, scale, SpriteEffects.None, 0f);
-                            // The cue is played from Draw, so it repeats on every drawn frame
-                            // while the state lasts, not only once per purchase.
-                            G.world.AudioManager.PlayCue("swapWeapon");
+                            if (newState)
+                                G.world.AudioManager.PlayCue("swapWeapon");
                             break;
                         case 3:
                             message = "Not enough\ncash";
                             textSizeNew = scale * smallFont.MeasureString(message);
                             ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
                             ScreenManager.SpriteBatch.DrawString(smallFont, message, center - textSizeNew / 2, Color.Red, 0, Vector2.Zero, scale, SpriteEffects.None, 0f);
-                            G.world.AudioManager.PlayCue("UIerror2");
+                            if (newState)
+                                G.world.AudioManager.PlayCue("UIerror2");
                             break;
                         case 4:
                             message = "Already in\ninventory";
                             textSizeNew = scale * smallFont.MeasureString(message);
                             ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
                             ScreenManager.SpriteBatch.DrawString(smallFont, message, center - textSizeNew / 2, Color.White, 0, Vector2.Zero, scale, SpriteEffects.None, 0f);
-                            G.world.AudioManager.PlayCue("UIerror2");
+                            if (newState)
+                                G.world.AudioManager.PlayCue("UIerror2");
                             break;
                         case 5:
                             message = "You're already\nhealthy";
                             textSizeNew = scale * smallFont.MeasureString(message);
                             ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
                             ScreenManager.SpriteBatch.DrawString(smallFont, message, center - textSizeNew / 2, Color.White, 0, Vector2.Zero, scale, SpriteEffects.None, 0f);
-                            G.world.AudioManager.PlayCue("UIerror2");
+                            if (newState)
+                                G.world.AudioManager.PlayCue("UIerror2");
                             break;
                         case 6:
                             message = "Not available\n in demo";
                             textSizeNew = scale * smallFont.MeasureString(message);
                             ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
                             ScreenManager.SpriteBatch.DrawString(smallFont, message, center - textSizeNew / 2, Color.Red, 0, Vector2.Zero, scale, SpriteEffects.None, 0f);
-                            G.world.AudioManager.PlayCue("UIerror2");
+                            if (newState)
+                                G.world.AudioManager.PlayCue("UIerror2");
                             break;
                         case 7:
                             message = "Sold out";
                             textSizeNew = scale * smallFont.MeasureString(message);
                             ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
                             ScreenManager.SpriteBatch.DrawString(smallFont, message, center - textSizeNew / 2, Color.Red, 0, Vector2.Zero, scale, SpriteEffects.None, 0f);
-                            G.world.AudioManager.PlayCue("UIerror2");
+                            if (newState)
+                                G.world.AudioManager.PlayCue("UIerror2");
                             break;
                         case 0:
                             

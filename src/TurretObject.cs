@@ -114,7 +114,7 @@ namespace Aoob2
                 {
                     // rotationRadiansPerSecond is applied per millisecond: at 16 ms a step is
                     // about 0.096 rad.
-                    rotation += Math.Min(angle, side * gameTime.ElapsedGameTime.Milliseconds * rotationRadiansPerSecond);
+                    rotation += side * Math.Min(angle, gameTime.ElapsedGameTime.Milliseconds * rotationRadiansPerSecond);
                 }
 
                 Shoot(ref angle);

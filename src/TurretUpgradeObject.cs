@@ -168,6 +168,7 @@ namespace Aoob2
                             carrier.Carry();
 
                             G.Beacons.Remove(this);
+                            break;
                         }
                     }
                 }

@@ -66,13 +66,13 @@ namespace Aoob2
 
             collision.ApplyLocalTransform(new Transform(-com, Matrix.Identity));
 
-            // Inertia is set by hand after SetMass. With mass 1, radius 0.5 and length 1, hLen is
-            // 0, Ixx is 0.125, and Iyy and Izz are about 0.146.
+            // Inertia is set by hand after SetMass, about the wheel's axis along local Z. With mass
+            // 1, radius 0.5 and length 1, hLen is 0, Izz is 0.125, and Ixx and Iyy are about 0.146.
             float m = body.Mass;
             float hLen = (length - (2.0f * radius)) * 0.5f;
-            float Ixx = 0.5f * m * radius * radius + m * hLen * hLen;
+            float Izz = 0.5f * m * radius * radius + m * hLen * hLen;
             float Iyy = 0.25f * m * radius * radius + 1.0f/12.0f * m * length * length + m * hLen * hLen;
-            float Izz = Iyy;
+            float Ixx = Iyy;
 
             body.SetBodyInertia(Ixx, Iyy, Izz);
 
@@ -130,6 +130,7 @@ namespace Aoob2
                         beingCarried = true;
                         carrier.Carry();
                         G.Beacons.Remove(this);
+                        break;
                     }
                 }
             }

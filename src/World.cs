@@ -160,15 +160,11 @@ Matrix.Identity);
                         // The heightmap's own model is dropped after the physics heightfield is
                         // built, so only the model assigned to pm remains tied to it.
                         HO.Model = null;
-                        // This reads G.levelModel[0] before the array is replaced on the next
-                        // lines, so it assigns a model left by an earlier level. If no earlier
-                        // level ever filled the array, this line throws.
-                        HO.pm = G.levelModel[0];
                         G.game.Components.Add(HO);
-                        // The array is replaced only after HO.pm has been assigned, so the new
-                        // volcano model is not what pm refers to.
                         G.levelModel = new G.PositionedModel[1];
                         G.levelModel[0] = new G.PositionedModel(G.LoadModel("Heightmaps\\volcanoModel"), Matrix.CreateTranslation(new Vector3(0, 0, 0)));
+                        // pm is the volcano model, assigned once the new array holds it.
+                        HO.pm = G.levelModel[0];
                         break;
 
                     }

@@ -249,15 +249,14 @@ namespace Aoob2
                 // While finishing a spread-out, turning runs at a quarter speed.
                 if (spreadOutTime > 0 && spreadOutTime < 1200)
                 {
-                    // Math.Min caps a positive step at the remaining angle; a negative step is not
-                    // capped.
-                    rotation += 0.25f * (float)Math.Min(angleDifference, directionToSign 
-                        * gameTime.ElapsedGameTime.Milliseconds * rotationRadiansPerSecond * (10 + G.round.zombieStrength) / 10.0f);
+                    // Math.Min caps the step at the remaining angle, on either side.
+                    rotation += 0.25f * directionToSign * (float)Math.Min(angleDifference,
+                        gameTime.ElapsedGameTime.Milliseconds * rotationRadiansPerSecond * (10 + G.round.zombieStrength) / 10.0f);
                 }
                 else
                 {
-                    rotation += (float)Math.Min(angleDifference, directionToSign
-                        *gameTime.ElapsedGameTime.Milliseconds * rotationRadiansPerSecond * (10 + G.round.zombieStrength) / 10.0f);
+                    rotation += directionToSign * (float)Math.Min(angleDifference,
+                        gameTime.ElapsedGameTime.Milliseconds * rotationRadiansPerSecond * (10 + G.round.zombieStrength) / 10.0f);
                 }
             }
             PhysicsBody.Orientation = Matrix.CreateRotationY(-rotation);
@@ -321,7 +320,7 @@ namespace Aoob2
             tookDamage = false;
             foreach (CollisionInfo info in collision.Collisions)
             {
-                    if (info.SkinInfo.Skin1 != null && info.SkinInfo.Skin1.Owner != null)
+                    if (info.SkinInfo.Skin1 != null && info.SkinInfo.Skin1.Owner != null && info.SkinInfo.Skin0.Owner != null)
                     {
                     if (info.SkinInfo.Skin1 == PhysicsSkin)
                         otherSkin = info.SkinInfo.Skin0;

@@ -146,6 +146,23 @@ namespace Aoob2.Tests
             Assert.False(game.Run(() => Ship.drivingVehicle));
             game.Frames(120);
             Assert.True(game.Run(() => truck.PhysicsBody.Orientation.Up.Y) > 0.5f);
+
+            // Of two free cars within reach, only the one entered is taken.
+            CarObject buggy = game.Run(() =>
+            {
+                CarObject c = new CarObject(G.game, G.carModel, G.wheelModel, true, true, 60f, 5f, 4.7f, 5f, .2f, .5f, .05f, .45f, .3f, 1, 520f, G.physicSystem.Gravity.Length(), 0, 0);
+                c.Car.EnableCar();
+                c.PhysicsBody.MoveTo(truck.PhysicsBody.Position + new Vector3(0, 0.5f, 6), Matrix.Identity);
+                G.game.Components.Add(c);
+                G.carObjects.Add(c);
+                return c;
+            });
+            game.Frames(60);
+            game.Run(() => Player.PhysicsBody.Position = (truck.PhysicsBody.Position + buggy.PhysicsBody.Position) / 2 + Vector3.Up);
+            game.Frames(5);
+            game.Press(Keys.Y);
+            Assert.True(game.Run(() => Ship.drivingVehicle && Ship.carObject.occupied));
+            Assert.Equal(1, game.Run(() => G.carObjects.Count(c => c.occupied)));
         }
 
         [Fact]
@@ -222,6 +239,63 @@ namespace Aoob2.Tests
             game.Hold(Keys.I);
             Assert.True(game.Until(() => G.game.Components.OfType<BulletObject>().Any(), 30));
             game.Hold();
+        }
+
+        [Fact]
+        public void OfTwoPlayersTouchingAWheelSuppliesOrACrateAtOnceOnlyOneCarriesIt()
+        {
+            PlayerObject two = game.Run(() => G.world.ships[1].playerObject);
+            game.Run(() => G.world.ships[1].JoinGame("Player "));
+            Assert.True(game.Until(() => !G.world.ships[1].Dead, 1500));
+            game.Frames(30);
+            Func<PhysicObject>[] things =
+            {
+                () =>
+                {
+                    WheelUpgradeObject wheel = G.game.Components.OfType<WheelUpgradeObject>().First();
+                    wheel.PhysicsBody.Position = new Vector3(10, 1, 10);
+                    return wheel;
+                },
+                () => new MissionObject(G.game, G.medicalSuppliesModel, Vector3.One, Matrix.Identity, new Vector3(10, 0.5f, 16), null),
+                () => new CrateObject(G.game, G.crateModel, Vector3.One, Matrix.Identity, new Vector3(10, 0.5f, 22), null, 0, 0),
+            };
+            foreach (Func<PhysicObject> make in things)
+            {
+                PhysicObject thing = game.Run(make);
+                game.Frames(30);
+                game.Run(() =>
+                {
+                    Player.PhysicsBody.Position = thing.PhysicsBody.Position + new Vector3(0.9f, 0.6f, 0);
+                    two.PhysicsBody.Position = thing.PhysicsBody.Position + new Vector3(-0.9f, 0.6f, 0);
+                });
+                game.Frames(5);
+                game.Run(() =>
+                {
+                    Assert.True(Player.carrying ^ two.carrying, thing.GetType().Name);
+                    G.game.Components.Remove(thing);
+                    Player.Drop();
+                    two.Drop();
+                });
+            }
+        }
+
+        [Fact]
+        public void ASurvivorTwoRaptorsReachAtOnceDiesOnce()
+        {
+            int alive = game.Run(() =>
+            {
+                Vector3 at = Player.PhysicsBody.Position + new Vector3(8, 2, 0);
+                G.game.Components.Add(new PersonObject(G.game, G.personModels[0], new Vector3(1, 2, 1), Matrix.Identity, at));
+                foreach (float z in new[] { -1f, 1f })
+                    G.game.Components.Add(new RaptorObject(0, G.game, G.raptorModels[0], new Vector3(1.5f, 2, 1.5f), Matrix.Identity, at + new Vector3(0, 1, z)));
+                return PersonObject.count;
+            });
+            game.Frames(5);
+            game.Run(() =>
+            {
+                Assert.False(G.game.Components.OfType<PersonObject>().Any());
+                Assert.Equal(alive - 1, PersonObject.count);
+            });
         }
 
         [Fact]
@@ -339,6 +413,16 @@ namespace Aoob2.Tests
         {
             NextRound(0);
             Assert.True(game.Run(() => Round.gameMode == Round.GameMode.construction && G.game.Components.Contains(G.round)));
+            // X shows a turret's placing preview and B cancels it, leaving nothing in the way.
+            PhysicObject preview = game.Run(() =>
+            {
+                Ship.fortifications.Add(new TurretFortification(Ship, G.genericTurretModel, "Turret"));
+                return GameFixture.Field<TransparentBoxObject>(Ship, "movingBox");
+            });
+            game.Press(Keys.X);
+            Assert.True(game.Run(() => Player.placingBlock && preview.PhysicsBody.IsBodyEnabled));
+            game.Press(Keys.B);
+            Assert.False(game.Run(() => Player.placingBlock || preview.PhysicsBody.IsBodyEnabled || G.game.Components.Contains(preview)));
             game.Press(Keys.Y);
             Assert.True(game.Run(() => GameFixture.Field<int>(G.round, "ticks")) >= 165);
             game.Frames(20);

@@ -242,6 +242,47 @@ namespace Aoob2.Tests
         }
 
         [Fact]
+        public void ARocketThatHitsTwoRaptorsAtOnceExplodesOnce()
+        {
+            HashSet<SplashObject> splashes = new HashSet<SplashObject>();
+            game.Run(() =>
+            {
+                Vector3 at = Me.playerObject.PhysicsBody.Position + new Vector3(10, 0.5f, 0);
+                Raptor(10, -1).PhysicsBody.Position = at - Vector3.Backward;
+                Raptor(10, 1).PhysicsBody.Position = at + Vector3.Backward;
+                MissileObject rocket = new MissileObject(0, G.game, G.missileModel, new Vector3(0.5f, 0.5f, 3), Matrix.Identity, at, 1000);
+                rocket.PhysicsBody.ApplyGravity = false;
+                G.game.Components.Add(rocket);
+                ticker.Each = () => splashes.UnionWith(G.game.Components.OfType<SplashObject>());
+            });
+            game.Frames(10);
+            game.Run(() => ticker.Each = null);
+            Assert.Single(splashes);
+        }
+
+        [Fact]
+        public void TurretsTurnOntoAnAimJustOffTheirHeadingByTheAngleLeft()
+        {
+            const float off = 0.05f;
+            game.Run(() =>
+            {
+                // A placed turret faces -Z; its target lies just off that heading.
+                Vector3 at = Me.playerObject.PhysicsBody.Position + new Vector3(0, 0, -10);
+                TurretObject turret = new TurretObject(0, G.game, G.turretStandModel, new Vector3(1.8f), Matrix.Identity, at);
+                turret.target = Raptor(0, 0);
+                turret.target.PhysicsBody.Position = at + 10 * new Vector3((float)Math.Sin(off), 0, -(float)Math.Cos(off));
+                turret.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(16)));
+                Assert.Equal(-off, GameFixture.Field<float>(turret, "rotation"), 3);
+
+                // The truck's turret, under a light push of the right stick.
+                CarTurret gun = new CarTurret(G.carObjects[0]);
+                G.carObjects[0].PhysicsBody.Orientation = Matrix.Identity;
+                gun.Fire(0.5f * new Vector2((float)Math.Sin(off), (float)Math.Cos(off)));
+                Assert.Equal(-off, GameFixture.Field<float>(gun, "rotation"), 2);
+            });
+        }
+
+        [Fact]
         public void AfterTheRoundTheShopSellsForScoreAndTheNextRoundStartsWhenEveryPlayingShipIsReady()
         {
             game.Run(() =>
