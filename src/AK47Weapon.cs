@@ -66,11 +66,11 @@ namespace Aoob2
         {
             // Spawns the pickup 1 up and 2 ahead in the player's own frame, then throws it with
             // (0, 6, 9) in that frame. Index 3 matches weaponIndex.
-            PickUpObject seam = new PickUpObject(G.game, playerObject.PhysicsBody.Position +
+            PickUpObject pickUpObject = new PickUpObject(G.game, playerObject.PhysicsBody.Position +
                 Vector3.Transform(new Vector3(0, 1, 2), playerObject.PhysicsBody.Orientation),
                 G.weaponModels[3], G.weaponChoices.ak47);
-            seam.PhysicsBody.Velocity = Vector3.Transform(new Vector3(0, 6, 9), playerObject.PhysicsBody.Orientation);
-            G.game.Components.Add(seam);
+            pickUpObject.PhysicsBody.Velocity = Vector3.Transform(new Vector3(0, 6, 9), playerObject.PhysicsBody.Orientation);
+            G.game.Components.Add(pickUpObject);
         }
     }
 }

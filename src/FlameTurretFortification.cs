@@ -18,13 +18,13 @@ namespace Aoob2
         {
             // Each placement uses up one from qty.
             qty--;
-            FlameTurretObject yalp = new FlameTurretObject(this.owner.playerObject.owner, G.game, G.turretStandModel, new Vector3(1.8f, 1.8f, 1.8f), Matrix.Identity, Position);
+            FlameTurretObject turret = new FlameTurretObject(this.owner.playerObject.owner, G.game, G.turretStandModel, new Vector3(1.8f, 1.8f, 1.8f), Matrix.Identity, Position);
 
 
             // Immovable so physics contacts cannot push the turret once placed.
-            yalp.PhysicsBody.Immovable = true;
+            turret.PhysicsBody.Immovable = true;
 
-            G.game.Components.Add(yalp);
+            G.game.Components.Add(turret);
 
         }
     }

@@ -103,13 +103,13 @@ namespace Aoob2 {
                 JigLibX.Geometry.PrimitiveProperties.MassDistributionEnum.Solid, 
                 JigLibX.Geometry.PrimitiveProperties.MassTypeEnum.Density, mass);
 
-            float junk; Vector3 com; Matrix it, itCoM;
+            float computedMass; Vector3 com; Matrix it, itCoM;
             // The skin must already hold its primitives here, or the mass and centre of mass come
             // from an empty skin.
-            collision.GetMassProperties(primitiveProperties, out junk, out com, out it, out itCoM);
+            collision.GetMassProperties(primitiveProperties, out computedMass, out com, out it, out itCoM);
 
             body.BodyInertia = itCoM;
-            body.Mass = junk;
+            body.Mass = computedMass;
 
             // if you subtract com from the skin, the body 
             // will rotate relative to the object's original centerOfMass

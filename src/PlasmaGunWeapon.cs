@@ -30,27 +30,27 @@ namespace Aoob2
                 return;
             timeToNextFire = fireDelay;
 
-            Vector3 beamVelocity = playerObject.PhysicsBody.Position;
+            Vector3 position = playerObject.PhysicsBody.Position;
             Vector3 backward = Vector3.Backward;
             // Pitch is applied before the body orientation so the bolt follows the aim up or down;
             // the model at 41 uses the same rotation.
             backward = Vector3.Transform(backward, Matrix.CreateRotationX(G.world.ships[playerObject.owner].pitch) * playerObject.PhysicsBody.Orientation);
 
             // Spawn point: one unit along the aim, raised 1.4 units.
-            beamVelocity = beamVelocity + backward + 1.4f * Vector3.Up;
+            position = position + backward + 1.4f * Vector3.Up;
 
-            LaserObject t = new LaserObject(1, playerObject.owner, G.game, G.smallLaserBeamModel,
+            LaserObject laserObject = new LaserObject(1, playerObject.owner, G.game, G.smallLaserBeamModel,
                 new Vector3(0.5f, 0.5f, 0.5f),
                 Matrix.CreateRotationX(G.world.ships[playerObject.owner].pitch) * playerObject.PhysicsBody.Orientation,
-                beamVelocity,
+                position,
                 damageAmount);
 
 
             // The rotated unit vector keeps length 1, so the bolt moves at 25 units per second.
-            t.PhysicsBody.Velocity = 25 * backward;
-            t.PhysicsBody.ApplyGravity = false;
-            t.PhysicsBody.Mass = 0.001f;
-            G.game.Components.Add(t);
+            laserObject.PhysicsBody.Velocity = 25 * backward;
+            laserObject.PhysicsBody.ApplyGravity = false;
+            laserObject.PhysicsBody.Mass = 0.001f;
+            G.game.Components.Add(laserObject);
 
             if (!string.IsNullOrEmpty(fireCueName))
             {
@@ -66,12 +66,12 @@ namespace Aoob2
 
 
             // Offsets are in the player's local frame.
-            PickUpObject g = new PickUpObject(G.game, playerObject.PhysicsBody.Position + Vector3.Transform(new Vector3(0f, 1f, 2f), playerObject.PhysicsBody.Orientation),
+            PickUpObject pickUpObject = new PickUpObject(G.game, playerObject.PhysicsBody.Position + Vector3.Transform(new Vector3(0f, 1f, 2f), playerObject.PhysicsBody.Orientation),
                G.weaponModels[9], G.weaponChoices.plasmaHandGun);
 
-            g.PhysicsBody.Velocity = Vector3.Transform(new Vector3(0f, 6f, 9f), playerObject.PhysicsBody.Orientation);
+            pickUpObject.PhysicsBody.Velocity = Vector3.Transform(new Vector3(0f, 6f, 9f), playerObject.PhysicsBody.Orientation);
 
-            G.game.Components.Add(g);
+            G.game.Components.Add(pickUpObject);
 
         }
 

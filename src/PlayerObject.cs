@@ -315,8 +315,8 @@ namespace Aoob2 {
                 case Round.GameMode.fpsCombat:
                 case Round.GameMode.waiting:
                     // The stance number doubles as the index of the torso model in player1Models.
-                    int a = G.world.ships[owner].GetStance();
-                    switch (a) {
+                    int stance = G.world.ships[owner].GetStance();
+                    switch (stance) {
                         // Stance 17 leaves model as it is and draws no torso. Stance 18 hides the
                         // player, because base.Update skips a null model.
                         case 17:
@@ -333,7 +333,7 @@ namespace Aoob2 {
                             // The torso sits 0.4 above the body and is pitched with the ship's
                             // pitch.
                             torso.world = Matrix.CreateScale(scale) * Matrix.CreateRotationX(G.world.ships[owner].pitch) * body.Orientation * Matrix.CreateTranslation(body.Position + 0.4f * Vector3.Up);
-                            torso.model = G.player1Models[a];
+                            torso.model = G.player1Models[stance];
                             torso.specialTexture = modelTexture;
                             G.positionedModels.Add(torso);
                             return;
@@ -343,7 +343,7 @@ namespace Aoob2 {
                             else model = G.player1Models[currentFrame];
 
                             torso.world = Matrix.CreateScale(scale) * Matrix.CreateRotationX(G.world.ships[owner].pitch) * body.Orientation * Matrix.CreateTranslation(body.Position + 0.4f * Vector3.Up);
-                            torso.model = G.player1Models[a];
+                            torso.model = G.player1Models[stance];
                             torso.specialTexture = modelTexture;
                             G.positionedModels.Add(torso);
 

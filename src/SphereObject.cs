@@ -22,12 +22,12 @@ namespace Aoob2
 
             body.CollisionSkin = this.collision;
 
-            Vector3 lenv = SetMass(10f);
+            Vector3 com = SetMass(10f);
 
             // The body sits at position plus the SetMass offset, and the skin is moved back by
             // that offset, so the sphere still appears at position.
-            body.MoveTo(position + lenv, orientation);
-            this.collision.ApplyLocalTransform(new Transform(-lenv, Matrix.Identity));
+            body.MoveTo(position + com, orientation);
+            this.collision.ApplyLocalTransform(new Transform(-com, Matrix.Identity));
             body.EnableBody();
 
             this.scale = Vector3.One * radius;

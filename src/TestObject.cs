@@ -33,13 +33,13 @@ namespace Aoob2
             collision = new CollisionSkin(body);
 
             // Box positions are corner offsets, not centres.
-            Box bigBood = new Box(new Vector3(-3f, 0, -.5f), Matrix.Identity, new Vector3(6f, 1f, 1f));
-            Box niceLeg = new Box(new Vector3(-3f, -3f, -.5f), Matrix.Identity, new Vector3(1f, 4, 1f));
-            Box legRede = new Box(new Vector3(2f, -3f, -.5f), Matrix.Identity, new Vector3(1f, 4, 1f));
+            Box top = new Box(new Vector3(-3f, 0, -.5f), Matrix.Identity, new Vector3(6f, 1f, 1f));
+            Box leftLeg = new Box(new Vector3(-3f, -3f, -.5f), Matrix.Identity, new Vector3(1f, 4, 1f));
+            Box rightLeg = new Box(new Vector3(2f, -3f, -.5f), Matrix.Identity, new Vector3(1f, 4, 1f));
 
-            collision.AddPrimitive(bigBood, new MaterialProperties(0.2f, 0.7f, 0.6f));
-            collision.AddPrimitive(niceLeg, new MaterialProperties(0.2f, 0.7f, 0.6f));
-            collision.AddPrimitive(legRede, new MaterialProperties(0.2f, 0.7f, 0.6f));
+            collision.AddPrimitive(top, new MaterialProperties(0.2f, 0.7f, 0.6f));
+            collision.AddPrimitive(leftLeg, new MaterialProperties(0.2f, 0.7f, 0.6f));
+            collision.AddPrimitive(rightLeg, new MaterialProperties(0.2f, 0.7f, 0.6f));
 
             body.CollisionSkin = collision;
 

@@ -409,9 +409,9 @@ namespace Aoob2
                             {
                                 ((MagnumBulletObject)otherSkin.Owner.owner).PhysicsBody.Velocity = 
                                     ((MagnumBulletObject)otherSkin.Owner.owner).PhysicsBody.OldVelocity;
-                                Vector3 temp = ((MagnumBulletObject)otherSkin.Owner.owner).PhysicsBody.Velocity;
-                                temp.Normalize();
-                                ((MagnumBulletObject)otherSkin.Owner.owner).PhysicsBody.Position += 2.0f * temp;
+                                Vector3 bulletDirection = ((MagnumBulletObject)otherSkin.Owner.owner).PhysicsBody.Velocity;
+                                bulletDirection.Normalize();
+                                ((MagnumBulletObject)otherSkin.Owner.owner).PhysicsBody.Position += 2.0f * bulletDirection;
                             }
                             else
                                 ((BulletObject)otherSkin.Owner.owner).DestroyBullet();
