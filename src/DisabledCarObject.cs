@@ -158,18 +158,18 @@ namespace Aoob2
                 // same pose, so the two bodies do not collide.
                 G.game.Components.Remove(this);
                 PhysicsBody.DisableBody();
-                CarObject carObject1 = new CarObject(G.game, G.carModel, G.wheelModel, true, true,
+                CarObject carObject = new CarObject(G.game, G.carModel, G.wheelModel, true, true,
                         60, 5f + 0f, 4.7f + 0f, 5f + 0f, 0.2f, .5f + 0f, 0.05f + 0f, .45f + 0f, .3f + 0f,
                         (int)1, 520, G.physicSystem.Gravity.Length(),
                         carWeaponType, 0);
 
-                carObject1.Car.Chassis.Body.MoveTo(body.Position, body.Orientation);
+                carObject.Car.Chassis.Body.MoveTo(body.Position, body.Orientation);
                 {
-                    carObject1.Car.EnableCar();
+                    carObject.Car.EnableCar();
                     // Keeps the physics from freezing the new car while it stands still.
-                    carObject1.Car.Chassis.Body.AllowFreezing = false;
-                    G.carObjects.Add(carObject1);
-                    G.game.Components.Add(carObject1);
+                    carObject.Car.Chassis.Body.AllowFreezing = false;
+                    G.carObjects.Add(carObject);
+                    G.game.Components.Add(carObject);
                 }
                 G.round.missionOver = true; // this says that the mission is over for all players
 

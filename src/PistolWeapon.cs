@@ -54,7 +54,7 @@ namespace Aoob2
             // aimed frame.
             position += direction + Vector3.Transform(new Vector3(-.3f, 1.2f, 0), Matrix.CreateRotationX(G.world.ships[playerObject.owner].pitch) * playerObject.PhysicsBody.Orientation);
 
-            BulletObject bulletObject1 =
+            BulletObject bulletObject =
                 new BulletObject(playerObject.owner, G.game, G.sphere,
                     new Vector3(0.5f, 0.5f, 2.5f),
                     Matrix.CreateRotationX(G.world.ships[playerObject.owner].pitch)
@@ -64,13 +64,13 @@ namespace Aoob2
 
 
             // 50 units per second, twice the speed of the RPG missile and the plasma shot.
-            bulletObject1.PhysicsBody.Velocity = 50f * direction;
+            bulletObject.PhysicsBody.Velocity = 50f * direction;
 
             // With no gravity it flies straight, and the tiny mass means it barely shoves what it
             // hits.
-            bulletObject1.PhysicsBody.ApplyGravity = false;
-            bulletObject1.PhysicsBody.Mass = 0.001f;
-            G.game.Components.Add(bulletObject1);
+            bulletObject.PhysicsBody.ApplyGravity = false;
+            bulletObject.PhysicsBody.Mass = 0.001f;
+            G.game.Components.Add(bulletObject);
             if (!String.IsNullOrEmpty(fireCueName))
             {
                 owner.World.AudioManager.PlayFire(fireCueName);

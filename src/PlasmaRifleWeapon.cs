@@ -56,7 +56,7 @@ namespace Aoob2
             // this lift.
             position += direction + 1.4f * Vector3.Up;
 
-            LaserObject laserObject1 =
+            LaserObject laserObject =
                 new LaserObject(1, playerObject.owner, G.game, G.smallLaserBeamModel,
                     new Vector3(0.5f, 0.5f, 0.5f), Matrix.CreateRotationX(G.world.ships[playerObject.owner].pitch)
                     * playerObject.PhysicsBody.Orientation,
@@ -65,12 +65,12 @@ namespace Aoob2
                     );
 
             // 25 units per second, the same as the missile and half the pistol speed.
-            laserObject1.PhysicsBody.Velocity = 25f * direction;
+            laserObject.PhysicsBody.Velocity = 25f * direction;
             // With no gravity it flies straight, and the tiny mass means it barely shoves what it
             // hits.
-            laserObject1.PhysicsBody.ApplyGravity = false;
-            laserObject1.PhysicsBody.Mass = 0.001f;
-            G.game.Components.Add(laserObject1);
+            laserObject.PhysicsBody.ApplyGravity = false;
+            laserObject.PhysicsBody.Mass = 0.001f;
+            G.game.Components.Add(laserObject);
             if (!String.IsNullOrEmpty(fireCueName))
             {
                 owner.World.AudioManager.PlayFire(fireCueName);
@@ -80,7 +80,7 @@ namespace Aoob2
         public override void DropMe(PlayerObject playerObject)
         {
             // The pickup appears 1 up and 2 ahead in the player's frame.
-            PickUpObject pickUpObject1 =
+            PickUpObject pickUpObject =
                 new PickUpObject(G.game,
                 playerObject.PhysicsBody.Position
                 + Vector3.Transform(new Vector3(0, 1, 2), playerObject.PhysicsBody.Orientation),
@@ -88,10 +88,10 @@ namespace Aoob2
                 G.weaponChoices.plasmaRifle);
 
             // The pickup is tossed up and forward at (0, 6, 9) in the player's frame.
-            pickUpObject1.PhysicsBody.Velocity =
+            pickUpObject.PhysicsBody.Velocity =
                 Vector3.Transform(new Vector3(0, 6, 9),
                     playerObject.PhysicsBody.Orientation);
-            G.game.Components.Add(pickUpObject1);
+            G.game.Components.Add(pickUpObject);
         }
     }
 }

@@ -19,12 +19,12 @@ namespace Aoob2
         {
             // Each placement uses one from qty.
             qty--;
-            RocketTurretObject rocketTurretObject1 = new RocketTurretObject(owner.playerObject.owner, G.game, G.turretStandModel,
+            RocketTurretObject rocketTurretObject = new RocketTurretObject(owner.playerObject.owner, G.game, G.turretStandModel,
                                         new Vector3(1.8f, 1.8f, 1.8f),
                                         Matrix.Identity, Position);
             // Immovable, so the turret stays where it was placed when hit.
-            rocketTurretObject1.PhysicsBody.Immovable = true;
-            G.game.Components.Add(rocketTurretObject1);
+            rocketTurretObject.PhysicsBody.Immovable = true;
+            G.game.Components.Add(rocketTurretObject);
         }
     }
 }

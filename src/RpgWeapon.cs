@@ -55,7 +55,7 @@ namespace Aoob2
             // hand offset, this lift ignores pitch.
             position += direction + 1.4f * Vector3.Up;
 
-            MissileObject missileObject1 =
+            MissileObject missileObject =
                 new MissileObject(playerObject.owner, G.game, G.missileModel,
                     new Vector3(0.5f, 0.5f, 0.5f), Matrix.CreateRotationX(G.world.ships[playerObject.owner].pitch)
                     * playerObject.PhysicsBody.Orientation,
@@ -64,12 +64,12 @@ namespace Aoob2
                     );
 
             // 25 units per second, half the pistol bullet speed.
-            missileObject1.PhysicsBody.Velocity = 25f * direction;
+            missileObject.PhysicsBody.Velocity = 25f * direction;
             // With no gravity it flies straight, and the tiny mass means it barely shoves what it
             // hits.
-            missileObject1.PhysicsBody.ApplyGravity = false;
-            missileObject1.PhysicsBody.Mass = 0.001f;
-            G.game.Components.Add(missileObject1);
+            missileObject.PhysicsBody.ApplyGravity = false;
+            missileObject.PhysicsBody.Mass = 0.001f;
+            G.game.Components.Add(missileObject);
             if (!String.IsNullOrEmpty(fireCueName))
             {
                 owner.World.AudioManager.PlayFire(fireCueName);
@@ -79,7 +79,7 @@ namespace Aoob2
         public override void DropMe(PlayerObject playerObject)
         {
             // The pickup appears 1 up and 2 ahead in the player's frame.
-            PickUpObject pickUpObject1 =
+            PickUpObject pickUpObject =
                 new PickUpObject(G.game,
                 playerObject.PhysicsBody.Position
                 + Vector3.Transform(new Vector3(0, 1, 2), playerObject.PhysicsBody.Orientation),
@@ -87,10 +87,10 @@ namespace Aoob2
                 G.weaponChoices.rpg);
 
             // The pickup is tossed up and forward at (0, 6, 9) in the player's frame.
-            pickUpObject1.PhysicsBody.Velocity =
+            pickUpObject.PhysicsBody.Velocity =
                 Vector3.Transform(new Vector3(0, 6, 9),
                     playerObject.PhysicsBody.Orientation);
-            G.game.Components.Add(pickUpObject1);
+            G.game.Components.Add(pickUpObject);
         }
     }
 }
