@@ -118,7 +118,7 @@ namespace Aoob2
         {
             Matrix world;
             Matrix rot;
-            float rad = wh.SteerAngle;
+            float steerAngle = wh.SteerAngle;
             if (rotated)
                 rot = Matrix.CreateRotationY(MathHelper.ToRadians(180));
             else
@@ -130,7 +130,7 @@ namespace Aoob2
             world = 
                 rot *
                 Matrix.CreateRotationZ(MathHelper.ToRadians(-wh.AxisAngle))
-                * Matrix.CreateRotationY(MathHelper.ToRadians(rad))
+                * Matrix.CreateRotationY(MathHelper.ToRadians(steerAngle))
                 * Matrix.CreateTranslation(wh.Pos + wh.Displacement * wh.LocalAxisUp)
                 * car.Chassis.Body.Orientation * Matrix.CreateTranslation(car.Chassis.Body.Position);
             // Each call queues one more model.

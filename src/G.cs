@@ -221,13 +221,13 @@ namespace Aoob2
             int zombieChosen = 0;
             // Random.Next's upper bound is exclusive, so this picks a ship index from 0 to 3. The
             // index becomes the enemy's first constructor argument.
-            int zombieSpawnMonster = random.Next(0, 4);
+            int target = random.Next(0, 4);
 
             // Keeps re-rolling until it lands on a ship that is Playing. With one active ship out
             // of four, this takes four rolls on average.
-            while (!(G.world.ships[zombieSpawnMonster].Playing))
+            while (!(G.world.ships[target].Playing))
             {
-                zombieSpawnMonster = random.Next(0,4);
+                target = random.Next(0,4);
             }
 
             // Width and depth fall in [1, 2) and height in [1.5, 2.5). Each axis is drawn on its
@@ -242,7 +242,7 @@ namespace Aoob2
             switch (zombieChosen)
             {
                 case 0:
-                    ZombieObject z1 = new RaptorObject(zombieSpawnMonster, game,
+                    ZombieObject z1 = new RaptorObject(target, game,
                         raptorModels[0], size, Matrix.Identity, position);
                     G.game.Components.Add(z1);
                     // Built right after the enemy is added to the game's components. The local is
@@ -252,7 +252,7 @@ namespace Aoob2
                     break;
 
                 case 1:
-                    ZombieObject z2 = new DiloObject(zombieSpawnMonster, game,
+                    ZombieObject z2 = new DiloObject(target, game,
                         diloModels[0], size, Matrix.Identity, position);
                     G.game.Components.Add(z2);
                     ZombieSpawnPoint z2s = new ZombieSpawnPoint(z2);
@@ -267,7 +267,7 @@ namespace Aoob2
                         // Shifts only this rex's spawn point. Vector3 is a value type, so the
                         // caller's position is unchanged.
                         position.Z -= 4;
-                        ZombieObject z3 = new RexObject(zombieSpawnMonster, game, rexModels[0], 
+                        ZombieObject z3 = new RexObject(target, game, rexModels[0], 
                             size, Matrix.Identity, position);
                         
                         G.game.Components.Add(z3);

@@ -283,7 +283,7 @@ namespace Aoob2 {
 		/// Returns true if the given key is currently held down;
 		/// false otherwise.
 		/// </summary>
-		private bool KeyJustPressed(Keys key)
+		private bool KeyHeld(Keys key)
 		{
 			return currentKeyboardState.IsKeyDown(key);
 		}
@@ -298,7 +298,7 @@ namespace Aoob2 {
 			currentKeyboardState = Microsoft.Xna.Framework.Input.Keyboard.GetState();
 
 			// adjust shadow bias up
-			if (KeyJustPressed(Keys.Add))
+			if (KeyHeld(Keys.Add))
 			{
 				// The key is tested as held, not as newly pressed. At 60 fps, one second of
 				// holding changes the bias by about 0.06.
@@ -306,7 +306,7 @@ namespace Aoob2 {
 			}
 
 			// adjust shadow bias down
-			if (KeyJustPressed(Keys.Subtract))
+			if (KeyHeld(Keys.Subtract))
 			{
 				G.shadowMap.DepthBias -= 0.001f;
 				// The bias is kept at zero or above.

@@ -109,10 +109,10 @@ namespace Aoob2
         private const float safeTimerMaximum = 4.0f;
         private const float dragPerSecond = 5.0f;
         /// <summary>
-        /// This value is also reused as a duration of 0.25 seconds: it sets the brief
-        /// invulnerability after a hit and the length of several rumble pulses.
+        /// A duration of 0.25 seconds: the brief invulnerability after a hit and the length of
+        /// several rumble pulses.
         /// </summary>
-        private const float fireThresholdSquared = 0.25f;
+        private const float shortPulseTime = 0.25f;
         private const float rotationRadiansPerSecond = 6;
         /// <summary>
         /// velocityLengthMaximum, largeMotorSpeed, smallMotorSpeed and aButtonHeldToPlay are tuning
@@ -822,8 +822,8 @@ namespace Aoob2
 
             // Every accepted hit grants 0.25 s of protection and a 0.25 s small-motor rumble. That
             // caps damage to at most one hit per quarter second.
-            safeTimer = fireThresholdSquared;
-            FireGamepadMotors(0, fireThresholdSquared);
+            safeTimer = shortPulseTime;
+            FireGamepadMotors(0, shortPulseTime);
 
 
             life -= damageAmount;
@@ -856,7 +856,7 @@ namespace Aoob2
                     // still attached to a vehicle.
                     drivingVehicle = playerObject.GetOutOfCar();
                 }
-                FireGamepadMotors(0.75f, fireThresholdSquared);
+                FireGamepadMotors(0.75f, shortPulseTime);
 
                 world.AudioManager.PlayFire("PlayerKilled");
 
@@ -918,7 +918,7 @@ namespace Aoob2
                 healthBar.Update(life, lives);
 
                 safeTimer = safeTimerMaximum;
-                FireGamepadMotors(fireThresholdSquared, 0);
+                FireGamepadMotors(shortPulseTime, 0);
             }
         }
         /// <summary>

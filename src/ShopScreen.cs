@@ -31,7 +31,7 @@ namespace Aoob2
         Vector2 frameSize = new Vector2(128, 128);
         /// <summary>
         /// Per-player purchase state. 0 is browsing, 1 is waiting for confirm or cancel, and 2 and
-        /// above show a result message until timeLeftinMode runs out. Draw maps each of these
+        /// above show a result message until timeInMode passes 25. Draw maps each of these
         /// values to its message, so they must stay in step with CheckPrice and AddWeapon.
         /// </summary>
         int[] purchaseState = new int[4] {0, 0, 0, 0};
@@ -59,7 +59,7 @@ namespace Aoob2
         /// Shared by all players, so two players showing result messages at once both advance and
         /// reset the same timer.
         /// </summary>
-        int timeLeftinMode;
+        int timeInMode;
         /// <summary>
         /// The first input pass only records pad states and skips buying, so a button still held
         /// from the screen that opened the shop does not count as a fresh press.
@@ -243,9 +243,9 @@ namespace Aoob2
                         // kits do not pile up between rounds.
                         if (FirstAidKit.enabled && FirstAidKit.count <= 0)
                         {
-                            FirstAidKit first = new FirstAidKit(G.game, G.firstAidKitModel, new Vector3(1, .5f, 1), new Vector3(36, 5, 91));
-                            first.PhysicsBody.Velocity = new Vector3(4, 5, 5);
-                            G.game.Components.Add(first);
+                            FirstAidKit firstAidKit = new FirstAidKit(G.game, G.firstAidKitModel, new Vector3(1, .5f, 1), new Vector3(36, 5, 91));
+                            firstAidKit.PhysicsBody.Velocity = new Vector3(4, 5, 5);
+                            G.game.Components.Add(firstAidKit);
                         }
                     }
 
@@ -342,60 +342,60 @@ namespace Aoob2
                 // States 2 to 7 and any unknown value all hold for 26 increments of the shared
                 // timer and then return to browsing.
                 case 2:
-                    timeLeftinMode++;
-                    if (timeLeftinMode > 25)
+                    timeInMode++;
+                    if (timeInMode > 25)
                     {
                         purchaseState[i] = 0;
-                        timeLeftinMode = 0;
+                        timeInMode = 0;
                     }
 
                     break;
                 case 3:
-                    timeLeftinMode++;
-                    if (timeLeftinMode > 25)
+                    timeInMode++;
+                    if (timeInMode > 25)
                     {
                         purchaseState[i] = 0;
-                        timeLeftinMode = 0;
+                        timeInMode = 0;
                     }
                     break;
                 case 4:
-                    timeLeftinMode++;
-                    if (timeLeftinMode > 25)
+                    timeInMode++;
+                    if (timeInMode > 25)
                     {
                         purchaseState[i] = 0;
-                        timeLeftinMode = 0;
+                        timeInMode = 0;
                     }
                     break;
                 case 5:
-                    timeLeftinMode++;
-                    if (timeLeftinMode > 25)
+                    timeInMode++;
+                    if (timeInMode > 25)
                     {
                         purchaseState[i] = 0;
-                        timeLeftinMode = 0;
+                        timeInMode = 0;
                     }
                     break;
                 case 6:
-                    timeLeftinMode++;
-                    if (timeLeftinMode > 25)
+                    timeInMode++;
+                    if (timeInMode > 25)
                     {
                         purchaseState[i] = 0;
-                        timeLeftinMode = 0;
+                        timeInMode = 0;
                     }
                     break;
                 case 7:
-                    timeLeftinMode++;
-                    if (timeLeftinMode > 25)
+                    timeInMode++;
+                    if (timeInMode > 25)
                     {
                         purchaseState[i] = 0;
-                        timeLeftinMode = 0;
+                        timeInMode = 0;
                     }
                     break;
                 default:
-                    timeLeftinMode++;
-                    if (timeLeftinMode > 25)
+                    timeInMode++;
+                    if (timeInMode > 25)
                     {
                         purchaseState[i] = 0;
-                        timeLeftinMode = 0;
+                        timeInMode = 0;
                     }
                     break;
             
