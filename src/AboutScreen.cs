@@ -115,8 +115,8 @@ namespace Aoob2
             ScreenManager.SpriteBatch.Begin();
             // The alpha is the byte TransitionAlpha used directly, so the texture fades in with
             // the transition.
-            ScreenManager.SpriteBatch.Draw(titleTexture, backgroundRectangle, new Color(color.R,color.G,color.B,(int)(float)TransitionAlpha));
-            ScreenManager.SpriteBatch.Draw(titleTexture, backgroundRectangle, new Color(color.R, color.G, color.B, (int)(float)TransitionAlpha));
+            ScreenManager.SpriteBatch.Draw(titleTexture, backgroundRectangle, new Color(color.R,color.G,color.B,(int)TransitionAlpha));
+            ScreenManager.SpriteBatch.Draw(titleTexture, backgroundRectangle, new Color(color.R, color.G, color.B, (int)TransitionAlpha));
             ScreenManager.SpriteBatch.End();
 
 

@@ -151,10 +151,10 @@ namespace Aoob2
 
             ScreenManager.SpriteBatch.Begin();
 
-            ScreenManager.SpriteBatch.Draw(titleTexture, backgroundBox, new Color(backgroundColor.R, backgroundColor.G, backgroundColor.B, (byte)TransitionAlpha));
+            ScreenManager.SpriteBatch.Draw(titleTexture, backgroundBox, new Color(backgroundColor.R, backgroundColor.G, backgroundColor.B, TransitionAlpha));
             // Drawn after the background in the same rectangle with the same alpha. The controller
             // picture sits on top and both fade together.
-            ScreenManager.SpriteBatch.Draw(controlsTexture, backgroundBox, new Color(backgroundColor.R, backgroundColor.G, backgroundColor.B, (byte)TransitionAlpha));
+            ScreenManager.SpriteBatch.Draw(controlsTexture, backgroundBox, new Color(backgroundColor.R, backgroundColor.G, backgroundColor.B, TransitionAlpha));
 
             ScreenManager.SpriteBatch.End();
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;

@@ -131,7 +131,7 @@ namespace Aoob2
                 downComponent = base.PhysicsBody.Velocity;
                 downComponent.Normalize();
                 backwardVector.Y = 0;
-                float v = (float)(PhysicsBody.Velocity.X * PhysicsBody.Velocity.X + PhysicsBody.Velocity.Z * PhysicsBody.Velocity.Z);
+                float v = PhysicsBody.Velocity.X * PhysicsBody.Velocity.X + PhysicsBody.Velocity.Z * PhysicsBody.Velocity.Z;
                 PhysicsBody.Velocity = (float)System.Math.Sqrt(v) * Vector3.Transform(backwardVector, PhysicsBody.Orientation);
                 PhysicsBody.Velocity += Vector3.Up * vt;
             }

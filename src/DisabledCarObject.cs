@@ -160,7 +160,7 @@ namespace Aoob2
                 PhysicsBody.DisableBody();
                 CarObject carObject = new CarObject(G.game, G.carModel, G.wheelModel, true, true,
                         60, 5f + 0f, 4.7f + 0f, 5f + 0f, 0.2f, .5f + 0f, 0.05f + 0f, .45f + 0f, .3f + 0f,
-                        (int)1, 520, G.physicSystem.Gravity.Length(),
+                        1, 520, G.physicSystem.Gravity.Length(),
                         carWeaponType, 0);
 
                 carObject.Car.Chassis.Body.MoveTo(body.Position, body.Orientation);

@@ -150,7 +150,7 @@ namespace Aoob2
             // always at a quarter of the base rate.
             if (angleDifference > 0.05f)
             {
-                rotation += 0.25f * directionToSign * (float)Math.Min(angleDifference,
+                rotation += 0.25f * directionToSign * Math.Min(angleDifference,
                     gameTime.ElapsedGameTime.Milliseconds * rotationRadiansPerSecond * (10 + G.round.zombieStrength) / 10.0f);
             }
             PhysicsBody.Orientation = Matrix.CreateRotationY(-rotation);

@@ -424,7 +424,7 @@ namespace Aoob2
                                                 FindWheelHidingSpot(),           //position
                                                 G.gatlingModel
                                                 );
-                                G.game.Components.Add((GameComponent)g);
+                                G.game.Components.Add(g);
 
                                 G.dinosAttackPlayers = true;
 
@@ -567,7 +567,7 @@ namespace Aoob2
                                                 new Vector3(40, 50.0f, 4),           //position
                                                 G.gatlingModel
                                                 );
-                                G.game.Components.Add((GameComponent)g);
+                                G.game.Components.Add(g);
                                 
                                 this.zombiesOnScreenAtOnce = 15;
                                 this.zombiesLeftToSpawn = 25 * G.playerObjects.Count;

@@ -417,7 +417,7 @@ namespace Aoob2
 
             // The int overload of the Color constructor is used here, so TransitionAlpha is the
             // alpha value passed to it directly.
-            Color color = new Color((int)(255), (int)(255), (int)(255), (int)(TransitionAlpha));
+            Color color = new Color(255, 255, 255, (int)(TransitionAlpha));
 
             // The background includes a border somewhat larger than the text itself.
             Rectangle textRectOne = new Rectangle(0, 0, (int)viewportSize.X, (int)viewportSize.Y);
@@ -444,8 +444,8 @@ namespace Aoob2
             ScreenManager.SpriteBatch.Begin();
             ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, message, textPosition, color);
             // Draw the background rectangle.
-            ScreenManager.DrawRectangle(textRect, new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
-            ScreenManager.DrawRectangle(textRectOne, new Color(0, 0, 0, (int)(232 * TransitionAlpha / (byte)255)));
+            ScreenManager.DrawRectangle(textRect, new Color(128, 128, 128, 192 * TransitionAlpha / 255));
+            ScreenManager.DrawRectangle(textRectOne, new Color(0, 0, 0, 232 * TransitionAlpha / 255));
 
             for (int i = 0; i < G.world.ships.Length; i++)
             {
@@ -458,12 +458,12 @@ namespace Aoob2
                     float scale = viewport.Width / 640;
                     message = "Press A on\n\rgame screen\n\rto join.";
                     textSizeNew = scale * smallFont.MeasureString(message);
-                    ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
+                    ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, 192 * TransitionAlpha / 255));
                     ScreenManager.SpriteBatch.DrawString(smallFont, message, center - textSizeNew / 2, Color.White, 0, Vector2.Zero, scale, SpriteEffects.None, 0f);
                 }
                 else
                 {
-                    ScreenManager.DrawRectangle(textFrameTwo[i], new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
+                    ScreenManager.DrawRectangle(textFrameTwo[i], new Color(128, 128, 128, 192 * TransitionAlpha / 255));
                     ScreenManager.SpriteBatch.Draw(shopWindow, textFrameTwo[i], Color.White);
 
                     //First shop.
@@ -499,14 +499,14 @@ namespace Aoob2
                         case 1:
                             message = "Sure?";
                             textSizeNew = scale * smallFont.MeasureString(message);
-                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
+                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, 192 * TransitionAlpha / 255));
                             ScreenManager.SpriteBatch.DrawString(smallFont, message, center - textSizeNew / 2, Color.White, 0, Vector2.Zero, scale, SpriteEffects.None, 0f);
 
                             break;
                         case 2:
                             message = "Purchased";
                             textSizeNew = scale * smallFont.MeasureString(message);
-                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
+                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, 192 * TransitionAlpha / 255));
                             ScreenManager.SpriteBatch.DrawString(smallFont, message, center - textSizeNew / 2, Color.White, 0, Vector2.Zero, scale, SpriteEffects.None, 0f);
                             if (newState)
                                 G.world.AudioManager.PlayCue("swapWeapon");
@@ -514,7 +514,7 @@ namespace Aoob2
                         case 3:
                             message = "Not enough\ncash";
                             textSizeNew = scale * smallFont.MeasureString(message);
-                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
+                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, 192 * TransitionAlpha / 255));
                             ScreenManager.SpriteBatch.DrawString(smallFont, message, center - textSizeNew / 2, Color.Red, 0, Vector2.Zero, scale, SpriteEffects.None, 0f);
                             if (newState)
                                 G.world.AudioManager.PlayCue("UIerror2");
@@ -522,7 +522,7 @@ namespace Aoob2
                         case 4:
                             message = "Already in\ninventory";
                             textSizeNew = scale * smallFont.MeasureString(message);
-                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
+                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, 192 * TransitionAlpha / 255));
                             ScreenManager.SpriteBatch.DrawString(smallFont, message, center - textSizeNew / 2, Color.White, 0, Vector2.Zero, scale, SpriteEffects.None, 0f);
                             if (newState)
                                 G.world.AudioManager.PlayCue("UIerror2");
@@ -530,7 +530,7 @@ namespace Aoob2
                         case 5:
                             message = "You're already\nhealthy";
                             textSizeNew = scale * smallFont.MeasureString(message);
-                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
+                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, 192 * TransitionAlpha / 255));
                             ScreenManager.SpriteBatch.DrawString(smallFont, message, center - textSizeNew / 2, Color.White, 0, Vector2.Zero, scale, SpriteEffects.None, 0f);
                             if (newState)
                                 G.world.AudioManager.PlayCue("UIerror2");
@@ -538,7 +538,7 @@ namespace Aoob2
                         case 6:
                             message = "Not available\n in demo";
                             textSizeNew = scale * smallFont.MeasureString(message);
-                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
+                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, 192 * TransitionAlpha / 255));
                             ScreenManager.SpriteBatch.DrawString(smallFont, message, center - textSizeNew / 2, Color.Red, 0, Vector2.Zero, scale, SpriteEffects.None, 0f);
                             if (newState)
                                 G.world.AudioManager.PlayCue("UIerror2");
@@ -546,7 +546,7 @@ namespace Aoob2
                         case 7:
                             message = "Sold out";
                             textSizeNew = scale * smallFont.MeasureString(message);
-                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
+                            ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, 192 * TransitionAlpha / 255));
                             ScreenManager.SpriteBatch.DrawString(smallFont, message, center - textSizeNew / 2, Color.Red, 0, Vector2.Zero, scale, SpriteEffects.None, 0f);
                             if (newState)
                                 G.world.AudioManager.PlayCue("UIerror2");
@@ -559,7 +559,7 @@ namespace Aoob2
                     {
                         message = "Waiting on\nothers";
                         textSizeNew = scale * (smallFont.MeasureString(message));
-                        ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, (int)(192 * TransitionAlpha / (byte)255)));
+                        ScreenManager.DrawRectangle(new Rectangle((int)(center.X - textSizeNew.X / 2f), (int)(center.Y - textSizeNew.Y / 2f), (int)(textSizeNew.X), (int)(textSizeNew.Y)), new Color(128, 128, 128, 192 * TransitionAlpha / 255));
                         ScreenManager.SpriteBatch.DrawString(smallFont, "Waiting on\nothers", center - textSizeNew / 2, Color.White, 0, Vector2.Zero, scale, SpriteEffects.None, 0f);
                     }
                     message = "$" + G.world.ships[i].PlayerScore.ToString();

@@ -126,7 +126,7 @@ namespace Aoob2
 
             // Alpha comes from TransitionAlpha, so the background fades in and out with the
             // screen.
-            ScreenManager.SpriteBatch.Draw(titleTexture, backgroundBox, new Color(backgroundColor.R, backgroundColor.G, backgroundColor.B, (byte)TransitionAlpha));
+            ScreenManager.SpriteBatch.Draw(titleTexture, backgroundBox, new Color(backgroundColor.R, backgroundColor.G, backgroundColor.B, TransitionAlpha));
 
             ScreenManager.SpriteBatch.End();
             // Resume drawing MenuScreen sprites, using the ScreenManager's shared SpriteBatch.
@@ -167,7 +167,7 @@ namespace Aoob2
 
                 // Alpha is replaced by TransitionAlpha so the text fades together with the
                 // background.
-                color = new Color(color.R, color.G, color.B, (byte)TransitionAlpha);
+                color = new Color(color.R, color.G, color.B, TransitionAlpha);
 
                 // Draw text, centered on the middle of each line.
                 Vector2 origin = new Vector2(0, ScreenManager.Font.LineSpacing / 2);

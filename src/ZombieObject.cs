@@ -250,12 +250,12 @@ namespace Aoob2
                 if (spreadOutTime > 0 && spreadOutTime < 1200)
                 {
                     // Math.Min caps the step at the remaining angle, on either side.
-                    rotation += 0.25f * directionToSign * (float)Math.Min(angleDifference,
+                    rotation += 0.25f * directionToSign * Math.Min(angleDifference,
                         gameTime.ElapsedGameTime.Milliseconds * rotationRadiansPerSecond * (10 + G.round.zombieStrength) / 10.0f);
                 }
                 else
                 {
-                    rotation += directionToSign * (float)Math.Min(angleDifference,
+                    rotation += directionToSign * Math.Min(angleDifference,
                         gameTime.ElapsedGameTime.Milliseconds * rotationRadiansPerSecond * (10 + G.round.zombieStrength) / 10.0f);
                 }
             }
