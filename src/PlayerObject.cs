@@ -325,9 +325,8 @@ namespace Aoob2 {
                             Model = null;
                             return;
                         case 16:
-                            Vector3 v = PhysicsBody.Velocity;
                             // Below a speed of 0.5, frame 12 is the standing pose.
-                            if (v.Length() < 0.5f) model = G.player1Models[12];
+                            if (PhysicsBody.Velocity.Length() < 0.5f) model = G.player1Models[12];
                             else model = G.player1Models[currentFrame];
 
                             // The torso sits 0.4 above the body and is pitched with the ship's
@@ -338,8 +337,7 @@ namespace Aoob2 {
                             G.positionedModels.Add(torso);
                             return;
                         default:
-                            Vector3 u = PhysicsBody.Velocity;
-                            if (u.Length() < 0.5f) model = G.player1Models[12];
+                            if (PhysicsBody.Velocity.Length() < 0.5f) model = G.player1Models[12];
                             else model = G.player1Models[currentFrame];
 
                             torso.world = Matrix.CreateScale(scale) * Matrix.CreateRotationX(G.world.ships[owner].pitch) * body.Orientation * Matrix.CreateTranslation(body.Position + 0.4f * Vector3.Up);
@@ -355,8 +353,7 @@ namespace Aoob2 {
                     }
                     break;
                 case Round.GameMode.construction:
-                    Vector3 w = PhysicsBody.Velocity;
-                    if (w.Length() < 0.5f) model = G.player1Models[12];
+                    if (PhysicsBody.Velocity.Length() < 0.5f) model = G.player1Models[12];
                     else model = G.player1Models[currentFrame];
 
                     pm = new G.PositionedModel(model, WorldMatrix, modelTexture);

@@ -279,17 +279,15 @@ namespace Aoob2
 
         public override void Update(GameTime gameTime)
         {
-            Vector3 Vel = PhysicsBody.Velocity;
             // Fast bodies are slowly damped and never count as stuck.
-            if (Vel.Length() > 5.0f)
+            if (PhysicsBody.Velocity.Length() > 5.0f)
             {
                 PhysicsBody.Velocity *= 0.99f;
                 cyclesStuck = 0;
             }
             else
             {
-                Vector3 temp = PhysicsBody.Velocity;
-                if (temp.Length() < 0.5)
+                if (PhysicsBody.Velocity.Length() < 0.5)
                 {
                     cyclesStuck++;
                     // After 400 slow updates the zombie is destroyed and put back into the spawn
@@ -446,10 +444,9 @@ namespace Aoob2
                         }
                     }
             }
-            Vector3 temp2 = PhysicsBody.Velocity - PhysicsBody.OldVelocity;
             // Velocity change above 25 units in one update counts as a hard impact; damage is 50
             // per unit, so a change of 30 deals 1500.
-            if (temp2.Length() > 25.0f && CollisionCount > 0)
+            if ((PhysicsBody.Velocity - PhysicsBody.OldVelocity).Length() > 25.0f && CollisionCount > 0)
             {
                 DamageZombie((int)((PhysicsBody.Velocity - PhysicsBody.OldVelocity).Length() * 50.0f), true);
                 if (LastHitByPlayer != -1)
