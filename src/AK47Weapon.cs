@@ -45,7 +45,7 @@ namespace Aoob2
 
             BulletObject bullet = new BulletObject(playerObject.owner,
                 G.game, G.sphere, new Vector3(.5f, .5f, .5f), Matrix.Identity, startPosition, damageAmount);
-            bullet.PhysicsBody.Velocity = 50f * offset;
+            bullet.PhysicsBody.Velocity = G.bulletSpeed * offset;
             // The muzzle flash and smoke drift at a fifth of the bullet velocity, 10 units per
             // second.
             G.fireParticles.AddParticle(bullet.PhysicsBody.Position, bullet.PhysicsBody.Velocity/5);

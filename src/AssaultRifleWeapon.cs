@@ -44,7 +44,7 @@ namespace Aoob2
 
             BulletObject bullet = new BulletObject(playerObject.owner, G.game, G.sphere, new Vector3(0.5f, 0.5f, 0.5f), Matrix.Identity, position, damageAmount);
 
-            bullet.PhysicsBody.Velocity = 50f * forward;
+            bullet.PhysicsBody.Velocity = G.bulletSpeed * forward;
 
             // The muzzle flash and smoke drift at a fifth of the bullet's speed.
             G.fireParticles.AddParticle(bullet.PhysicsBody.Position, bullet.PhysicsBody.Velocity / 5f);

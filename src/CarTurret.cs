@@ -65,7 +65,7 @@ namespace Aoob2
             position += 2.25f * Vector3.Up;
 
             BulletObject bullet = new BulletObject(carObject.owner, G.game, G.sphere, new Vector3(0.5f, 0.5f, 2.5f), Matrix.CreateRotationY(rotation) * carObject.PhysicsBody.Orientation, position, damageAmount);
-            bullet.PhysicsBody.Velocity = 50f * forward;
+            bullet.PhysicsBody.Velocity = G.bulletSpeed * forward;
             bullet.PhysicsBody.ApplyGravity = false;
             bullet.PhysicsBody.Mass = 0.001f;
             G.game.Components.Add(bullet);

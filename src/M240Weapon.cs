@@ -42,7 +42,7 @@ namespace Aoob2
                 Matrix.Identity, worldTranslation, damageAmount);
             // Velocity must be set before the particle calls, because they read it. Fire and smoke
             // move at one fifth of the bullet's speed, 10 units per second.
-            bullet.PhysicsBody.Velocity = 50f * (tipLocation);
+            bullet.PhysicsBody.Velocity = G.bulletSpeed * (tipLocation);
 
             G.fireParticles.AddParticle(bullet.PhysicsBody.Position, bullet.PhysicsBody.Velocity / 5);
             G.smokeParticles.AddParticle(bullet.PhysicsBody.Position, bullet.PhysicsBody.Velocity / 5);

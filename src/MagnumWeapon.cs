@@ -39,7 +39,7 @@ namespace Aoob2
 
             MagnumBulletObject bullet = new MagnumBulletObject(playerObject.owner, G.game, G.sphere, new Vector3(.5f, .5f, .5f),
                 Matrix.Identity, worldTranslation, damageAmount);
-            bullet.PhysicsBody.Velocity = 50f * (tipLocation);
+            bullet.PhysicsBody.Velocity = G.bulletSpeed * (tipLocation);
             bullet.PhysicsBody.ApplyGravity = false;
             bullet.PhysicsBody.Mass = 0.001f;
             G.game.Components.Add(bullet);

@@ -45,7 +45,7 @@ namespace Aoob2
             BulletObject bulletObject = new BulletObject(playerObject.owner,
                 G.game, G.sphere, new Vector3(.5f, .5f, .5f), Matrix.Identity,
                 spawnPosition, damageAmount);
-            bulletObject.PhysicsBody.Velocity = 50 * fireDirection;
+            bulletObject.PhysicsBody.Velocity = G.bulletSpeed * fireDirection;
 
             // The flame and smoke drift at a fifth of the bullet's speed, which is 10 units per
             // second.

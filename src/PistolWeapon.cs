@@ -64,7 +64,7 @@ namespace Aoob2
 
 
             // 50 units per second, twice the speed of the RPG missile and the plasma shot.
-            bulletObject.PhysicsBody.Velocity = 50f * direction;
+            bulletObject.PhysicsBody.Velocity = G.bulletSpeed * direction;
 
             // With no gravity it flies straight, and the tiny mass means it barely shoves what it
             // hits.

@@ -59,7 +59,7 @@ namespace Aoob2 {
             get{
                 // Stance 17 draws the model 0.35 below the body position. Every other stance draws
                 // it 0.25 above.
-                if(G.world.ships[owner].GetStance() != 17)
+                if(G.world.ships[owner].GetStance() != (int)G.WeaponStance.onBike)
                     return Matrix.CreateTranslation(0.25f*Vector3.Up) *  // so the models stand on the ground
                         Matrix.CreateScale(scale)*
                         body.Orientation*
@@ -319,12 +319,12 @@ namespace Aoob2 {
                     switch (stance) {
                         // Stance 17 leaves model as it is and draws no torso. Stance 18 hides the
                         // player, because base.Update skips a null model.
-                        case 17:
+                        case (int)G.WeaponStance.onBike:
                             break;
-                        case 18:
+                        case (int)G.WeaponStance.driving:
                             Model = null;
                             return;
-                        case 16:
+                        case (int)G.WeaponStance.carrying:
                             // Below a speed of 0.5, frame 12 is the standing pose.
                             if (PhysicsBody.Velocity.Length() < 0.5f) model = G.player1Models[12];
                             else model = G.player1Models[currentFrame];

@@ -192,7 +192,7 @@ namespace Aoob2 {
             position += (heading) + 1.2f * Vector3.Up;
 
             BulletObject bullet = new BulletObject(playerObject.owner, G.game, G.sphere, new Vector3(0.5f, 0.5f, 0.5f),Matrix.Identity, position, damageAmount);
-            bullet.PhysicsBody.Velocity = 50f * heading;
+            bullet.PhysicsBody.Velocity = G.bulletSpeed * heading;
             // No gravity and a near-zero mass keep the bullet flying straight and stop it shoving
             // what it hits.
             bullet.PhysicsBody.ApplyGravity = false;
@@ -274,7 +274,7 @@ namespace Aoob2 {
             // The bullet is stretched to 2.5 along Z and turned with the player, so the long axis
             // lines up with the flight path.
             BulletObject bullet = new BulletObject(playerObject.owner, G.game, G.sphere, new Vector3(0.5f, 0.5f, 2.5f), playerObject.PhysicsBody.Orientation, position, damageAmount);
-            bullet.PhysicsBody.Velocity = 50f * heading;
+            bullet.PhysicsBody.Velocity = G.bulletSpeed * heading;
             bullet.PhysicsBody.ApplyGravity = false;
             bullet.PhysicsBody.Mass = 0.001f;
             G.game.Components.Add(bullet);

@@ -47,7 +47,7 @@ namespace Aoob2
             // The first pellet starts 1.4 above the player; the others start at 1.2.
             position += forward + 1.4f * Vector3.Up;
             BulletObject bullet = new BulletObject(playerObject.owner, G.game, G.sphere, new Vector3(0.5f, 0.5f, 0.5f), Matrix.Identity, position, damageAmount);
-            bullet.PhysicsBody.Velocity = 50f * forward;
+            bullet.PhysicsBody.Velocity = G.bulletSpeed * forward;
             bullet.PhysicsBody.ApplyGravity = false;
             bullet.PhysicsBody.Mass = 0.001f;
             G.game.Components.Add(bullet);
@@ -59,7 +59,7 @@ namespace Aoob2
             forward = Vector3.Transform(forward, Matrix.CreateRotationY(0.1f));
             position = playerObject.PhysicsBody.Position + forward + 1.2f * Vector3.Up;
             bullet = new BulletObject(playerObject.owner, G.game, G.sphere, new Vector3(0.5f, 0.5f, 0.5f), Matrix.Identity, position, damageAmount);
-            bullet.PhysicsBody.Velocity = 50f * forward;
+            bullet.PhysicsBody.Velocity = G.bulletSpeed * forward;
             bullet.PhysicsBody.ApplyGravity = false;
             bullet.PhysicsBody.Mass = 0.001f;
             G.game.Components.Add(bullet);
@@ -67,7 +67,7 @@ namespace Aoob2
             forward = Vector3.Transform(forward, Matrix.CreateRotationY(0.1f));
             position = playerObject.PhysicsBody.Position + forward + 1.2f * Vector3.Up;
             bullet = new BulletObject(playerObject.owner, G.game, G.sphere, new Vector3(0.5f, 0.5f, 0.5f), Matrix.Identity, position, damageAmount);
-            bullet.PhysicsBody.Velocity = 50f * forward;
+            bullet.PhysicsBody.Velocity = G.bulletSpeed * forward;
             bullet.PhysicsBody.ApplyGravity = false;
             bullet.PhysicsBody.Mass = 0.001f;
             G.game.Components.Add(bullet);
@@ -76,7 +76,7 @@ namespace Aoob2
             forward = Vector3.Transform(forward, Matrix.CreateRotationY(-0.4f));
             position = playerObject.PhysicsBody.Position + forward + 1.2f * Vector3.Up;
             bullet = new BulletObject(playerObject.owner, G.game, G.sphere, new Vector3(0.5f, 0.5f, 0.5f), Matrix.Identity, position, damageAmount);
-            bullet.PhysicsBody.Velocity = 50f * forward;
+            bullet.PhysicsBody.Velocity = G.bulletSpeed * forward;
             bullet.PhysicsBody.ApplyGravity = false;
             bullet.PhysicsBody.Mass = 0.001f;
             G.game.Components.Add(bullet);
@@ -84,7 +84,7 @@ namespace Aoob2
             forward = Vector3.Transform(forward, Matrix.CreateRotationY(0.1f));
             position = playerObject.PhysicsBody.Position + forward + 1.2f * Vector3.Up;
             bullet = new BulletObject(playerObject.owner, G.game, G.sphere, new Vector3(0.5f, 0.5f, 0.5f), Matrix.Identity, position, damageAmount);
-            bullet.PhysicsBody.Velocity = 50f * forward;
+            bullet.PhysicsBody.Velocity = G.bulletSpeed * forward;
             bullet.PhysicsBody.ApplyGravity = false;
             bullet.PhysicsBody.Mass = 0.001f;
             G.game.Components.Add(bullet);

@@ -169,7 +169,7 @@ namespace Aoob2
                 worldPos += direction + 1.4f *Vector3.Up;
 
                 BulletObject bullet = new BulletObject(owner, G.game, G.sphere, new Vector3(.5f, .5f, .5f), Matrix.Identity, worldPos, damageAmount);
-                bullet.PhysicsBody.Velocity = 50f * direction;
+                bullet.PhysicsBody.Velocity = G.bulletSpeed * direction;
 
                 G.fireParticles.AddParticle(bullet.PhysicsBody.Position, bullet.PhysicsBody.Velocity / 5f);
                 G.smokeParticles.AddParticle(bullet.PhysicsBody.Position, bullet.PhysicsBody.Velocity / 5f);
