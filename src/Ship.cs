@@ -308,11 +308,11 @@ namespace Aoob2
             // The +1.1 lifts the 1.8-unit box so that it sits just above the snapped floor level.
             float yPos = ((int)(this.playerObject.PhysicsBody.Position.Y / 2.0f)) * 2 + 1.1f;
 
-            TurretObject tempBlockWrapper = new TurretObject(this.playerObject.owner, G.game, G.boxModels[0], new Vector3(1.8f, 1.8f, 1.8f), Matrix.Identity, new Vector3(xPos, yPos, zPos));
+            TurretObject turret = new TurretObject(this.playerObject.owner, G.game, G.boxModels[0], new Vector3(1.8f, 1.8f, 1.8f), Matrix.Identity, new Vector3(xPos, yPos, zPos));
             // The turret is made immovable so that players and zombies cannot push it off its grid
             // cell.
-            tempBlockWrapper.PhysicsBody.Immovable = true;
-            G.game.Components.Add(tempBlockWrapper);
+            turret.PhysicsBody.Immovable = true;
+            G.game.Components.Add(turret);
             foreach (Weapon w in weapons)
                 if (w is TurretWeapon)
                 {
